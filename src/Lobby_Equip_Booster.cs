@@ -1,0 +1,98 @@
+using UnityEngine;
+
+/// <summary>
+/// Booster loadout panel; swipe paging works as in Lobby_Equip_Body.
+/// </summary>
+public class Lobby_Equip_Booster : MonoBehaviour
+{
+    UI_LobbyMain_Slot_Booster m_booster_slot_1;
+    UI_LobbyMain_Slot_Booster m_booster_slot_2;
+
+    float m_pos_x;
+    Vector2 m_pressed_pos = Vector2.zero;
+    float m_drag_sensetivity = 30.0f;
+
+    void Awake()
+    {
+        BindUI();
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    void BindUI()
+    {
+        // Groups
+        Transform group_booster = transform.FindChild("Group_Booster");
+
+        m_booster_slot_1 = group_booster.FindChild("Slot_1").GetComponent< UI_LobbyMain_Slot_Booster >();
+        m_booster_slot_2 = group_booster.FindChild("Slot_2").GetComponent<UI_LobbyMain_Slot_Booster>();
+    }
+
+    /// <summary>
+    /// Rebinds both booster slots so they show the current loadout.
+    /// </summary>
+    public void OnInvalidate()
+    {
+        m_booster_slot_1.Bind();
+        m_booster_slot_2.Bind();
+    }
+
+    public void OnButton_Popup_Boosters()
+    {
+        SOUND.PlaySound("Sound/Effect/UI/click_4", 0.75f);
+        UI.SetVisiblePanel<UIPanel_Lobby_Booster>(true);
+    }
+
+    void Update()
+    {
+        if (m_pos_x != 0.0f)
+        {
+            m_pos_x = Mathf.Lerp(m_pos_x, 0.0f, Time.deltaTime * 10.0f);
+            if (Mathf.Abs(m_pos_x) <= 0.01f)
+            {
+                m_pos_x = 0.0f;
+            }
+
+            Vector3 pos = transform.localPosition;
+            pos.x = m_pos_x;
+            transform.localPosition = pos;
+        }
+    }
+
+    /// <summary>
+    /// Past 30 units left the lobby moves to the next page, past 30 right to the previous page;
+    /// otherwise the panel springs back.
+    /// </summary>
+    void OnPress(bool isPressed)
+    {
+        if (isPressed)
+        {
+            m_pressed_pos = transform.localPosition;
+            m_pos_x = 0.0f;
+        }
+        else
+        {
+            if (m_pressed_pos.x < -m_drag_sensetivity)
+            {
+                UI.GetPanel<UIPanel_Lobby_Main>().OnButton_Move_Next();
+            }
+            else if (m_pressed_pos.x > m_drag_sensetivity)
+            {
+                UI.GetPanel<UIPanel_Lobby_Main>().OnButton_Move_Prev();
+            }
+            else
+            {
+                m_pos_x = transform.localPosition.x;
+            }
+        }
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        m_pressed_pos.x += delta.x;
+        transform.localPosition = m_pressed_pos;
+    }
+}

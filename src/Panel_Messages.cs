@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder panel that only registers itself with the UI.
+/// </summary>
+public class Panel_Messages : IPanel
+{
+	protected override void OnStart()
+	{
+		UI.AddPanel( this );
+		BindUI();
+	}
+
+	void BindUI()
+    {
+    }
+
+    protected override void OnInvalidate()
+    {
+    }
+}
