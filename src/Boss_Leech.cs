@@ -478,7 +478,7 @@ public class Boss_Leech : IBoss
 						shot_dir.Normalize();
 					}
 
-					SCENE.ShotEnemyBullet(bounce, Damage, m_spit_bullet_path, shot_point, shot_dir, m_spit_velocity);
+					SCENE.ShotEnemyBullet(bounce, Damage, m_spit_bullet_path, shot_point, shot_dir, m_spit_velocity, 0f, 0f);
 				}
 
 				// Spit 사운드

@@ -307,7 +307,7 @@ public class Boss_Virus : IBoss
 					dest.x = Mathf.Clamp( dest.x + randomX, -DEF.ENV.tunnel_radius, DEF.ENV.tunnel_radius );
 					dest.z += randomZ;
 
-					enemy.Leap( dest );
+					enemy.Leap( dest, true );
 				}
 			}
 		}

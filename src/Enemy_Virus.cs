@@ -437,7 +437,7 @@ public class Enemy_Virus : Object_Enemy
 					Vector3 position = transform.position;
 					position.y = 0.0f;
 					position.z -= m_dash_distance;
-					Leap(position);
+					Leap(position, false);
 				}
 			}
 		}

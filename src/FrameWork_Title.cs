@@ -12,7 +12,7 @@ public class FrameWork_Title : IFrameWork {
 
 	protected override void OnStartScene()
 	{
-		FILE.LoadConfig();
+		CFG.FILE.LoadConfig();
 
 		TEXT.Bind();
 
@@ -57,7 +57,7 @@ public class FrameWork_Title : IFrameWork {
 				CFG.PUBLISH.language = Application.systemLanguage == SystemLanguage.Korean ? "kor" : "eng";
 				UI.BindLanguage();
 
-				FILE.SaveConfig();
+				CFG.FILE.SaveConfig();
 
 				m_is_allow_login = true;
 			}

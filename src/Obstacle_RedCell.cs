@@ -80,7 +80,7 @@ public class Obstacle_RedCell : Object_Enemy
             m_elapsed_warning = 0.0f;
 
             var item = UI.CreateWorldItem<WorldItem_Text>();
-            item.BindInfo(transform.position, "Don't Shot");
+            item.BindInfo(transform.position, "Don't Shot", false, false);
         }
 
 	}

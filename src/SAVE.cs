@@ -533,6 +533,20 @@ public static class SAVE
         m_storage.Save(m_path);
     }
 
+    /// <summary>
+    /// Writes a Node tree as an XML file at path; TABLE.LOAD.LoadXmlTablesFromFile reads it back.
+    /// </summary>
+    public static void SaveXmlTables(string path, TABLE.Node root)
+    {
+        System.Xml.XmlWriterSettings settings = new System.Xml.XmlWriterSettings();
+        settings.Indent = true;
+
+        using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(path, settings))
+        {
+            root.WriteTo(writer);
+        }
+    }
+
     static void LoadWeapon(string key)
     {
         // Keys missing from the table are skipped, which leaves them out of ACCOUNT.weapons.

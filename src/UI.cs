@@ -311,7 +311,7 @@ public static class UI
 		confirmBuy.SetMessage(message, price, callback);
 	}
 
-	public static void MessageBox_Comment(string title, string message, MessageBox_CallBack callback)
+	public static void MessageBox_Comment(string title, string message, MessageBox_CallBack callback = null)
 	{
 		Panel_Lobby_Comment comment = SetVisiblePanel<Panel_Lobby_Comment>(true);
 		comment.SetMessage(title, message, callback);

@@ -1,27 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// value is the tag name for an element and the text for a text node.
-/// </summary>
-public interface IXMLNode {
-    string value {
-        get;
-    }
-    XMLNodeType type {
-        get;
-    }
-    IXMLNode Parent {
-        get;
-    }
-    List<IXMLNode> Children {
-        get;
-        set;
-    }
-    List<XMLAttribute> Attributes {
-        get;
-        set;
-    }
-}
 [System.Serializable]
 public struct XMLAttribute {
     public string name;

@@ -308,7 +308,9 @@ namespace FILE
 			CryptoStream cryptStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read);
 			
 			byte[] result = new byte[encrypted_buffer.Length]; 
-			cryptStream.Read(result, 0, result.Length);
+			// Read may return less than asked for, so read until the stream is done.
+			for (int read = 0, count = 1; count > 0; read += count)
+				count = cryptStream.Read(result, read, result.Length - read);
 
 			memStream.Close();
 			cryptStream.Close(); 
