@@ -57,7 +57,7 @@ public static class Scenes
 	}
 }
 
-/// <summary>The typed commands: run N, press, touch, drop, key, hold, screen, quit.</summary>
+/// <summary>The typed commands: run N, press, touch, drop, key, hold, pause, screen, quit.</summary>
 public static class Player
 {
 	public const float FrameTime = 1f / 30f;
@@ -103,6 +103,9 @@ public static class Player
 			case "hold":
 				Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), int.Parse(words[2]));
 				Run(int.Parse(words[2]));
+				break;
+			case "pause":
+				Host.ApplicationPause(words.Count < 2 || words[1] != "off");
 				break;
 			case "screen":
 				Console.Write(Screen());
@@ -179,13 +182,16 @@ public static class Player
 		return false;
 	}
 
-	/// <summary>The object at a hierarchy path: its first name is any object's, the rest its children's.</summary>
+	/// <summary>The object at a hierarchy path: its first name is any object's ("Name#N": the N-th of that name, in
+	/// hierarchy order), the rest its children's.</summary>
 	public static GameObject FindPath(string path)
 	{
 		string[] parts = path.Split('/');
+		string[] first = parts[0].Split('#');
+		int n = first.Length > 1 ? int.Parse(first[1]) : 1;
 		foreach (Transform start in Host.FindAll<Transform>())
 		{
-			if (start.gameObject.name != parts[0])
+			if (start.gameObject.name != first[0] || (first.Length > 1 && --n > 0))
 				continue;
 			Transform t = start;
 			for (int i = 1; i < parts.Length && t != null; ++i)

@@ -486,7 +486,7 @@ public static class PLAYER
 			}
         
 			string category = "Level" + ACCOUNT.selected_level;
-			string action = "Stage" + PLAY.Cleared_StageId;
+			string action = "Stage" + PLAY.Cleared_StageId.Value;
 			string label = "Rank" + PLAY.clear_rank;
 			MANAGER.Analytics_Event(category, action, label);
 

@@ -530,7 +530,7 @@ public class UIPanel_Lobby_Main : IPanel
                     PLAYER.OnUpgrade();
 
                     // The logged level is the new level after the increment.
-                    MANAGER.Analytics_Event("Lobby", "Overpower_Upgrade", string.Empty + ACCOUNT.overpower_level);
+                    MANAGER.Analytics_Event("Lobby", "Overpower_Upgrade", string.Empty + ACCOUNT.overpower_level.Value);
                 }
             }
         });
@@ -565,7 +565,7 @@ public class UIPanel_Lobby_Main : IPanel
                     UI.GetPanel<UIPanel_Lobby_Main>().Invalidate();
                     PLAYER.OnUpgrade();
 
-                    MANAGER.Analytics_Event("Lobby", "Critical_Upgrade", string.Empty + ACCOUNT.critical_level);
+                    MANAGER.Analytics_Event("Lobby", "Critical_Upgrade", string.Empty + ACCOUNT.critical_level.Value);
                 }
             }
         });

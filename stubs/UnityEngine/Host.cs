@@ -74,6 +74,18 @@ namespace UnityEngine
 
 		internal static void RequestScene(string name) { s_pendingScene = name; }
 
+		/// <summary>The host's part: the app goes to the background (true) or comes back (false); every running script
+		/// gets OnApplicationPause, as in Unity.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			Component[] list = s_components.ToArray();
+			for (int i = 0; i < list.Length; ++i)
+			{
+				if (IsRunning(list[i]))
+					CallMessage(list[i], "OnApplicationPause", paused);
+			}
+		}
+
 		public static void Frame(float deltaTime)
 		{
 			Time.Advance(deltaTime);

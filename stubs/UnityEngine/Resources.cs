@@ -3,7 +3,8 @@
 // .png a Texture2D, .prefab a prefab), null when there is no file, as in Unity.
 // A .prefab file is empty or lists one child path a line ("Model/Model"), optionally with the components that object
 // carries after a colon, and public field values ("Slot_2: ListItem_Weapon_Slot index=1"; "field=@Child/Path" refers to
-// an object of the prefab, "@" alone its root; on an asset field "field=Some/Path" loads that asset); a line
+// an object of the prefab, "@" alone its root; on an asset field "field=Some/Path" loads that asset; a Vector3 is
+// written "x;y;z", e.g. "AimPoint: Transform localPosition=0;0;50" places a child); a line
 // ": ParticleSystem" is for the root. The root is named after the file and, where a class of the game has that name,
 // carries that component; a class that has a prefab of its own is never added to another object on demand.
 using System;
@@ -154,6 +155,12 @@ namespace UnityEngine
 					value = Load(text, ft);
 				else if (ft.IsEnum)
 					value = Enum.Parse(ft, text);
+				else if (ft == typeof(Vector3))
+				{
+					string[] xyz = text.Split(';');
+					value = new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture), float.Parse(xyz[1], CultureInfo.InvariantCulture),
+						float.Parse(xyz[2], CultureInfo.InvariantCulture));
+				}
 				else
 					value = Convert.ChangeType(text, ft, CultureInfo.InvariantCulture);
 				field.SetValue(last, value);

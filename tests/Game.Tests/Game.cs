@@ -34,7 +34,32 @@ static class Game
 		Array.Clear(PLAYER.weapons, 0, PLAYER.weapons.Length);
 		Array.Clear(PLAYER.drones, 0, PLAYER.drones.Length);
 		Array.Clear(PLAYER.boosters, 0, PLAYER.boosters.Length);
+		// no round played yet (a test may have left one unsettled), Normal selected
+		PLAY.is_played = false;
+		PLAY.is_cancel_play = true;
+		ACCOUNT.selected_level = 0;
 		Start();
+	}
+
+	/// <summary>Every stage of every difficulty open, as for an account that has cleared them.</summary>
+	public static void OpenAllStages()
+	{
+		ACCOUNT.Level.Base = (int)CFG.Account_Level.Infection;
+		ACCOUNT.StageId.Base = 30;
+	}
+
+	/// <summary>From the lobby into the play phase of a round: stage select, the difficulty, the stage's tile (the
+	/// N-th in the list is stage N), the stage info's play button, then the play guide paged through if it shows.</summary>
+	public static void EnterRound(int stageId, string difficulty = "Normal")
+	{
+		Do("press UIPanel_Lobby_Main OnButton_Play", "run 2", "press UIPanel_Lobby_SelectStage OnButton_" + difficulty, "run 2",
+			"touch ListItem_Stage#" + stageId + " click", "run 2", "press UIPanel_Lobby_StageInfo OnButton_Play");
+		// PLAY.phase is static: it still holds the last round's phase until the new scene's first frame starts it.
+		RunUntil(() => Host.CurrentScene == "Scene_Play");
+		Player.Run(1);
+		RunUntil(() => PLAY.phase == PLAY.PHASE.PLAY);
+		while (Visible<Panel_Guide_Play>())
+			Do("press Panel_Guide_Play OnButton_Next", "run 1");
 	}
 
 	public static void Do(params string[] commands)

@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J13, J14, J18-J20: the shop, the ad bonus, Play services, backup and restore, rate us, credits, intro.</summary>
+public class ServiceTests
+{
+	static void ToTheLobbyMain()
+	{
+		Game.NewAccount();
+		Game.Do("press Panel_Lobby_Comment OnOK", "run 2");
+	}
+
+	[Fact]
+	public void AnUnpaidPurchaseAddsNothingAndAPaidOneAddsThePack()
+	{
+		int exceptions = Host.Exceptions;
+		ToTheLobbyMain();
+		Game.Do("press UIPanel_Lobby_Main OnButton_Shop", "run 2");
+		Assert.Contains("ListItem_Shop_Cell/Label_Cells: x35,000", Player.Screen());
+
+		// the second pack, unpaid: the wait overlay comes and goes, nothing is added
+		Game.Do("press UIPanel_Lobby_Shop OnButton_Next", "press UIPanel_Lobby_Shop OnButton_Purchase", "run 1");
+		Assert.False(Game.Visible<Panel_Wait>());
+		Assert.False(Game.Visible<Panel_MessageBox>());
+		Assert.Equal(3000, ACCOUNT.Cell.Value);
+
+		// a second purchase while one is pending
+		Game.Do("press UIPanel_Lobby_Shop OnButton_Purchase", "press UIPanel_Lobby_Shop OnButton_Purchase", "run 1");
+		Assert.Contains(TEXT.Message["BILLING_FAILED"], Player.Screen());
+		Game.Do("press Panel_MessageBox OnOK", "run 1");
+
+		AndroidInAppPurchaseManager.instance.MakeNextPurchasePaid();
+		Game.Do("press UIPanel_Lobby_Shop OnButton_Purchase", "run 2");
+		Assert.Equal(38000, ACCOUNT.Cell.Value);
+		Assert.Contains(TEXT.Message["BILLING_COMPLETE"].Replace("\n", " / ") + " /  / 35,000 cells", Player.Screen());
+		Assert.Empty(AndroidInAppPurchaseManager.instance.inventory.purchases);
+		Game.Start();
+		Assert.Equal(38000, ACCOUNT.Cell.Value);
+		Assert.Equal(exceptions, Host.Exceptions);
+	}
+
+	[Fact]
+	public void BackupThenRestoreBringsAChangedAccountBack()
+	{
+		int exceptions = Host.Exceptions;
+		ToTheLobbyMain();
+		Game.Do("press UIPanel_Lobby_Main OnButton_Option", "run 2");
+		Assert.Contains("Group_BackUp/Button_Restore", Player.Screen());
+
+		Game.Do("press UIPanel_Lobby_Option OnButton_Restore", "run 1", "press Panel_MessageBox OnYes", "run 1");
+		Assert.Contains(TEXT.Message["RESTORE_FAILED_NOBACKUP"], Player.Screen());
+		Game.Do("press Panel_MessageBox OnOK", "run 1");
+
+		Game.Do("press UIPanel_Lobby_Option OnButton_Backup", "run 1", "press Panel_MessageBox OnYes", "run 1");
+		Assert.Contains(TEXT.Message["BACKUP_SUCCESS"], Player.Screen());
+		Game.Do("press Panel_MessageBox OnOK", "run 1");
+
+		ACCOUNT.Cell.Base = 7;
+		ACCOUNT.weapons["Laser"].level = 4;
+		SAVE.Save();
+		Game.Do("press UIPanel_Lobby_Option OnButton_Restore", "run 1", "press Panel_MessageBox OnYes", "run 2");
+		Assert.Contains(TEXT.Message["RESTORE_SUCCESS"], Player.Screen());
+		Assert.Equal(3000, ACCOUNT.Cell.Value);
+		Assert.Equal(0, ACCOUNT.weapons["Laser"].level);
+		Game.Start();
+		Assert.Equal(3000, ACCOUNT.Cell.Value);
+		Assert.Equal(exceptions, Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheAdBonusAddsItsCellsOnceARun()
+	{
+		int exceptions = Host.Exceptions;
+		Game.NewAccount();
+		// back from a round that brought 40 cells, in a new run of the app (the offer is once a run)
+		typeof(MANAGER).GetField("m_is_show_ads", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		PLAY.is_cancel_play = false;
+		PLAY.Cell.Base = 40;
+		Game.Start();
+		Assert.Contains("_Group/Label_Reward: x40", Player.Screen());
+		Assert.Equal(3040, ACCOUNT.Cell.Value);
+
+		Game.Do("press Panel_AdsBonus OnButton_ShowAds", "run 10");
+		Assert.Equal(3080, ACCOUNT.Cell.Value);
+		Assert.False(Game.Visible<Panel_AdsBonus>());
+		Assert.Contains("Group/Group_Cell/Label_Value: 3,080", Player.Screen());
+
+		PLAY.Cell.Base = 40;
+		Game.Start();
+		Assert.False(Game.Visible<Panel_AdsBonus>());
+		Assert.Equal(exceptions, Host.Exceptions);
+	}
+
+	[Fact]
+	public void SignInAndOutAndTheLeaderboard()
+	{
+		int exceptions = Host.Exceptions;
+		ToTheLobbyMain();
+		string card = "Group/Group_Service/Group_Connected/Label_Name: " + Environment.UserName;
+		Assert.Contains(card, Player.Screen());
+		Assert.Contains("is_connected_googleplay=\"true\"", File.ReadAllText(Path.Combine(Game.Data, "option.xml")));
+
+		Game.Do("press UIPanel_Lobby_Main OnButton_Option", "run 2", "press UIPanel_Lobby_Option OnButton_GooglePlayGameService_ToggleConnect", "run 2");
+		Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.state);
+		Assert.DoesNotContain(card, Player.Screen());
+		Assert.DoesNotContain("Group_BackUp", Player.Screen());
+		Game.Do("press UIPanel_Lobby_Option OnButton_GooglePlayGameService_ToggleConnect", "run 2");
+		Assert.Contains(card, Player.Screen());
+		Assert.Contains("Group_BackUp", Player.Screen());
+
+		// the score goes to the leaderboard on the next lobby entry while connected
+		ACCOUNT.Score.Base = 1234;
+		SAVE.Save();
+		PLAY.is_cancel_play = false;
+		Game.Start();
+		Assert.Contains("score YOUR_LEADERBOARD_ID 1234", File.ReadAllText(Path.Combine(Game.Data, "PlayGames", "board.txt")));
+		Assert.Equal(exceptions, Host.Exceptions);
+	}
+
+	[Fact]
+	public void RateUsCreditsAndTheIntroThatReloadsTheLobby()
+	{
+		int exceptions = Host.Exceptions;
+		ToTheLobbyMain();
+		Game.Do("press UIPanel_Lobby_Main OnButton_Option", "run 2", "press UIPanel_Lobby_Option OnButton_Rating");
+		Assert.NotNull(GameObject.Find("AndroidRateUsPopUp"));
+		Game.Do("run 2", "press UIPanel_Lobby_Option OnButton_Credit", "run 2");
+		Assert.Null(GameObject.Find("AndroidRateUsPopUp"));
+		Assert.True(Game.Visible<UIPanel_Lobby_Credit>());
+
+		UIPanel_Lobby_Main lobby = Game.Panel<UIPanel_Lobby_Main>();
+		Game.Do("press UIPanel_Lobby_Credit OnButtonClose", "press UIPanel_Lobby_Option OnButton_Intro", "run 2");
+		Assert.Contains("Group_Score/Label_Score: 0", Player.Screen());
+		Game.Do("press Panel_Intro OnButtonClose", "run 15");
+		Assert.True(lobby == null);
+		Assert.True(Game.Visible<UIPanel_Lobby_Main>());
+		Assert.Equal(exceptions, Host.Exceptions);
+	}
+}
