@@ -71,8 +71,9 @@ public class EnemyTests
 	public void AGhostOfAWaveThrowsDebuffs()
 	{
 		int errors = Host.Exceptions;
-		Round(21);	// Stage_Brain_1: a wave of Enemy_26 with THROW
+		Round(21);	// Stage_Brain_1: a wave of Enemy_26 with THROW, at the player
 		Game.RunUntil(() => Shot("Bullet_Ghost_"), 1200);
+		Game.RunUntil(() => Host.FindAll<Effect>().Any(e => e.name.StartsWith("Eff_Buff_")), 300);
 		Assert.Equal(errors, Host.Exceptions);
 	}
 

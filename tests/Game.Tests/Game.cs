@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,27 @@ static class Game
 		RunUntil(() => PLAY.phase == PLAY.PHASE.PLAY);
 		while (Visible<Panel_Guide_Play>())
 			Do("press Panel_Guide_Play OnButton_Next", "run 1");
+	}
+
+	/// <summary>The example in a process of its own (a run of the app) with a new data folder, fed these commands;
+	/// what it printed.</summary>
+	public static string RunExample(params string[] commands)
+	{
+		string data = Path.Combine(Data, "run-" + Guid.NewGuid().ToString("N"));
+		ProcessStartInfo start = new ProcessStartInfo("dotnet");
+		start.ArgumentList.Add(typeof(Player).Assembly.Location);
+		start.ArgumentList.Add(data);
+		start.RedirectStandardInput = true;
+		start.RedirectStandardOutput = true;
+		using (Process process = Process.Start(start))
+		{
+			process.StandardInput.Write(string.Join("\n", commands) + "\n");
+			process.StandardInput.Close();
+			string output = process.StandardOutput.ReadToEnd();
+			Assert.True(process.WaitForExit(120000));
+			Assert.Equal(0, process.ExitCode);
+			return output;
+		}
 	}
 
 	public static void Do(params string[] commands)

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using UnionAssets.FLE;
 using UnityEngine;
 using Xunit;
 
@@ -90,25 +88,12 @@ public class OptionTests
 		Assert.False(Game.Visible<Panel_MessageBox>());
 		Assert.False(Host.QuitRequested);
 
-		Game.Do("key Escape", "press Panel_MessageBox OnYes");
-		Assert.True(Host.QuitRequested);
-		AsANewRun();
 		Assert.Equal(exceptions, Host.Exceptions);
-	}
 
-	/// <summary>MANAGER.Terminate is the end of the app; the tests that follow run as a new run: the frame
-	/// tick on and the Play services' listeners that Terminate removed added again.</summary>
-	static void AsANewRun()
-	{
-		BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(MANAGER).GetField("m_isTerminated", flags).SetValue(null, false);
-		GooglePlayConnection connection = SA_Singleton<GooglePlayConnection>.instance;
-		connection.addEventListener("player_connected", (EventHandlerFunction)typeof(MANAGER).GetMethod("OnPlayerConnected", flags).CreateDelegate(typeof(EventHandlerFunction)));
-		connection.addEventListener("player_disconnected", (EventHandlerFunction)typeof(MANAGER).GetMethod("OnPlayerDisconnected", flags).CreateDelegate(typeof(EventHandlerFunction)));
-		connection.addEventListener("connection_result_received", (DataEventHandlerFunction)typeof(MANAGER).GetMethod("OnConnectionResult", flags).CreateDelegate(typeof(DataEventHandlerFunction)));
-		GooglePlayManager.ActionOAuthTokenLoaded += (System.Action<string>)typeof(MANAGER).GetMethod("ActionOAuthTokenLoaded", flags).CreateDelegate(typeof(System.Action<string>));
-		GooglePlayManager.ActionAvailableDeviceAccountsLoaded += (System.Action<List<string>>)typeof(MANAGER).GetMethod("ActionAvailableDeviceAccountsLoaded", flags).CreateDelegate(typeof(System.Action<List<string>>));
-		Host.QuitRequested = false;
+		// YES ends the app: the example stops there, before the commands that follow
+		string output = Game.RunExample("run 90", "press Panel_Lobby_Comment OnOK", "key Escape", "run 1", "press Panel_MessageBox OnYes",
+			"run 1", "screen");
+		Assert.EndsWith("== quit\n", output);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
-using System.Reflection;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -70,28 +71,36 @@ public class ServiceTests
 		Assert.Equal(exceptions, Host.Exceptions);
 	}
 
-	[Fact]
-	public void TheAdBonusAddsItsCellsOnceARun()
+	/// <summary>A round of the first stage from the lobby, fired through, to the lobby again.</summary>
+	static string[] ARound()
 	{
-		int exceptions = Host.Exceptions;
-		Game.NewAccount();
-		// back from a round that brought 40 cells, in a new run of the app (the offer is once a run)
-		typeof(MANAGER).GetField("m_is_show_ads", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		PLAY.is_cancel_play = false;
-		PLAY.Cell.Base = 40;
-		Game.Start();
-		Assert.Contains("_Group/Label_Reward: x40", Player.Screen());
-		Assert.Equal(3040, ACCOUNT.Cell.Value);
+		List<string> commands = new List<string> { "press UIPanel_Lobby_Main OnButton_Play", "run 2", "touch ListItem_Stage#1 click", "run 2",
+			"press UIPanel_Lobby_StageInfo OnButton_Play", "run 250" };
+		for (int i = 0; i < 8; ++i)
+			commands.Add("press Panel_Guide_Play OnButton_Next");
+		commands.AddRange(new[] { "run 1", "touch UIPanel_Game_Main/Group_Input/Button_Attack press", "run 4000",
+			"press Panel_Game_Result OnButtonClose", "run 60", "press UIPanel_Lobby_SelectStage OnButtonClose", "run 30", "screen" });
+		return commands.ToArray();
+	}
 
-		Game.Do("press Panel_AdsBonus OnButton_ShowAds", "run 10");
-		Assert.Equal(3080, ACCOUNT.Cell.Value);
-		Assert.False(Game.Visible<Panel_AdsBonus>());
-		Assert.Contains("Group/Group_Cell/Label_Value: 3,080", Player.Screen());
+	[Fact]
+	public void TheAdBonusAfterARoundAddsItsCellsOnceARun()
+	{
+		List<string> commands = new List<string> { "run 90", "press Panel_Lobby_Comment OnOK" };
+		commands.AddRange(ARound());
+		commands.AddRange(new[] { "press Panel_AdsBonus OnButton_ShowAds", "run 2", "screen" });
+		commands.AddRange(ARound());
+		string[] screens = Game.RunExample(commands.ToArray()).Split("[UIPanel_Lobby_Main]");
 
-		PLAY.Cell.Base = 40;
-		Game.Start();
-		Assert.False(Game.Visible<Panel_AdsBonus>());
-		Assert.Equal(exceptions, Host.Exceptions);
+		int bonus = int.Parse(Regex.Match(screens[1], @"\[Panel_AdsBonus\]\n  _Group/Label_Reward: x(\d+)").Groups[1].Value);
+		Assert.Equal(Cells(screens[1]) + bonus, Cells(screens[2]));
+		Assert.DoesNotContain("[Panel_AdsBonus]", screens[2]);
+		Assert.DoesNotContain("[Panel_AdsBonus]", screens[3]);
+	}
+
+	static int Cells(string screen)
+	{
+		return int.Parse(Regex.Match(screen, @"Group/Group_Cell/Label_Value: ([\d,]+)").Groups[1].Value.Replace(",", ""));
 	}
 
 	[Fact]
