@@ -177,11 +177,9 @@ namespace UnityEngine
 		public float startWidth;
 		public float endWidth;
 
-		public int positionCount { get { return m_positions.Length; } }
 
 		public void SetVertexCount(int count) { Array.Resize(ref m_positions, count); }
 		public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-		public Vector3 GetPosition(int index) { return m_positions[index]; }
 
 		public void SetWidth(float start, float end)
 		{

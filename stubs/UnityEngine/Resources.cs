@@ -243,7 +243,6 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string propertyName, Color color) { m_colors[propertyName] = color; }
-		public Color GetColor(string propertyName) { Color c; return m_colors.TryGetValue(propertyName, out c) ? c : Color.white; }
 	}
 
 	public class Texture : Object

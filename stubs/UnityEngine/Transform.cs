@@ -133,6 +133,5 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform Find(string name) { return FindChild(name); }
 	}
 }
