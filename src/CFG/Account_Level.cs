@@ -6,8 +6,6 @@ namespace CFG
 	/// </summary>
 	public enum Account_Level
 	{
-		Normal = 0,
-		Hard = 1,
 		Infection = 2,
 	}
 }

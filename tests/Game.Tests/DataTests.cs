@@ -92,7 +92,7 @@ public class DataTests
 		SCENE.player.AddBuff("Shock", 1f);
 		Player.Run(20);
 		Assert.True(effect != null);
-		Assert.Single(Host.FindAll<Effect>().Where(e => e.name.StartsWith("Eff_Buff_Shock")));
+		Assert.Single(Host.FindAll<Effect>(), e => e.name.StartsWith("Eff_Buff_Shock"));
 		Player.Run(12);
 		Assert.True(effect == null);
 		Assert.Equal(errors, Host.Exceptions);
