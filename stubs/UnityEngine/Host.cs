@@ -206,24 +206,15 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>The live objects without a parent, in creation order.</summary>
-		public static List<GameObject> Roots()
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in s_objects)
-			{
-				if (Object.IsAlive(go) && go.transform.parent == null)
-					list.Add(go);
-			}
-			return list;
-		}
-
-		/// <summary>The live components of a type, in hierarchy order of their objects.</summary>
+		/// <summary>The live components of a type, in hierarchy order of their objects (roots in creation order).</summary>
 		public static List<T> FindAll<T>() where T : Component
 		{
 			List<T> list = new List<T>();
-			foreach (GameObject go in Roots())
-				Collect(go.transform, list);
+			foreach (GameObject go in s_objects.ToArray())
+			{
+				if (Object.IsAlive(go) && go.transform.parent == null)
+					Collect(go.transform, list);
+			}
 			return list;
 		}
 
