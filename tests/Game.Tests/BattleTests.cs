@@ -153,6 +153,8 @@ public class BattleTests
 		Assert.Equal(PLAYER.energy_max, PLAYER.energy);
 		Assert.Contains("Group_Right/Button_OverPower/Label_Value: 9", Player.Screen());
 
+		// no more kills, so that no dropped power item refills the gauge once it is empty
+		Game.Do("touch " + Input + "Button_Attack release");
 		Game.RunUntil(() => !PLAYER.IsActive_OverPower, 330);
 		Assert.Equal(1f, PLAYER.damage_scale);
 		Game.Do("run 10");
