@@ -213,20 +213,9 @@ namespace UnityEngine
 			foreach (GameObject go in s_objects.ToArray())
 			{
 				if (Object.IsAlive(go) && go.transform.parent == null)
-					Collect(go.transform, list);
+					list.AddRange(go.transform.GetComponentsInChildren<T>(true));
 			}
 			return list;
-		}
-
-		static void Collect<T>(Transform t, List<T> list) where T : Component
-		{
-			foreach (Component c in t.gameObject.m_components)
-			{
-				if (c is T && !c.m_destroyed)
-					list.Add((T)c);
-			}
-			foreach (Transform child in t.Children)
-				Collect(child, list);
 		}
 
 		/// <summary>Exceptions thrown by the game's scripts; as in Unity, each is logged and the frame goes on.</summary>
