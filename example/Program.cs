@@ -1,13 +1,14 @@
 // The start: plays the Unity player's part. It builds the first scene, runs frames of 1/30 s and carries out the
 // scene changes; typed commands, one a line on standard input, stand for the player's touches and keys.
-//   dotnet run --project example [-- <data folder>]
+//   dotnet run --project example [-- <data folder> [<first scene>]]
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
 /// <summary>What each scene holds (scene files are not written): its panels placed from their prefabs under
-/// "UI Root", a camera, the groups, and the scene's framework last, so that the panels start before it.</summary>
+/// "UI Root", a camera, the groups, and the scene's framework last, so that the panels start before it; the lobby's
+/// framework first, as its start makes the test account (PLAYER.OnCheckSample) that the lobby's panels show.</summary>
 public static class Scenes
 {
 	public const string First = "Scene_Title";
@@ -31,11 +32,11 @@ public static class Scenes
 			}
 			else if (name == "Scene_Lobby")
 			{
+				new GameObject("FrameWork_Lobby").AddComponent<FrameWork_Lobby>();
 				foreach (string panel in new string[] { "UIPanel_Lobby_Main", "UIPanel_Lobby_Body", "UIPanel_Lobby_Weapon", "UIPanel_Lobby_Drone",
 					"UIPanel_Lobby_Booster", "UIPanel_Lobby_Shop", "UIPanel_Lobby_SelectStage", "Popup_Body_PromotionInfo" })
 					Panel(root, panel);
 				camera.AddComponent<CameraController>();
-				new GameObject("FrameWork_Lobby").AddComponent<FrameWork_Lobby>();
 			}
 			else if (name == "Scene_Play")
 			{
@@ -62,12 +63,14 @@ public static class Player
 {
 	public const float FrameTime = 1f / 30f;
 
-	public static void Start(string dataFolder)
+	/// <summary>The first scene is the title, as in the player; a scene named here starts first instead, as the
+	/// editor's Play does on an open scene.</summary>
+	public static void Start(string dataFolder, string firstScene = Scenes.First)
 	{
 		if (dataFolder != null)
 			Host.PersistentDataPath = dataFolder;
 		Host.SceneBuilder = Scenes.Build;
-		Host.LoadScene(Scenes.First);
+		Host.LoadScene(firstScene);
 	}
 
 	public static void Run(int frames)
@@ -272,7 +275,7 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Player.Start(args.Length > 0 ? args[0] : null);
+		Player.Start(args.Length > 0 ? args[0] : null, args.Length > 1 ? args[1] : Scenes.First);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

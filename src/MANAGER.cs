@@ -559,7 +559,7 @@ public static class MANAGER
 
 	public static void ShowAchieve ()
 	{
-
+		SA_Singleton<GooglePlayManager>.instance.ShowAchievementsUI ();
 	}
 
 	public static void UnlockAchieve (string id)

@@ -63,6 +63,7 @@ public class Panel_AdsBonus : IPanel
         if (result == UnityEngine.Advertisements.ShowResult.Finished || result == UnityEngine.Advertisements.ShowResult.Skipped)
         {
             ACCOUNT.Cell.Base  = ACCOUNT.Cell.Value + m_bonus;
+            SAVE.Save();
             UI.GetPanel<UIPanel_Lobby_Main>().Invalidate();
         }
         else if (result == UnityEngine.Advertisements.ShowResult.Failed)

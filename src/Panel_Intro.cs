@@ -34,6 +34,7 @@ public class Panel_Intro : IPanel
     public override void OnButtonClose()
     {
         SetVisible( false, false );
+        PLAY.is_cancel_play = true;
         MANAGER.SceneToLobby();
     }
 }

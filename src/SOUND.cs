@@ -379,17 +379,12 @@ public static class SOUND
 
 	static public AudioSource PlaySound(string soundPath, float volume = 0.75f, bool loop = false, GameObject parentObject = null)
 	{
-		if (!CFG.SOUND.isEnableMusic)
-			return null;
 		AudioClip clip = GetSoundClip(soundPath);
         return PlaySound(clip, volume, loop, parentObject);
 	}
 
 	static public AudioSource PlaySoundDelayed(string soundPath, float volume = 0.5f, bool loop = false, GameObject parentObject = null, float delay = 0.0f)
 	{
-		if (!CFG.SOUND.isEnableMusic)
-			return null;
-
 		AudioClip clip = GetSoundClip(soundPath);
 		return PlaySound(clip, volume, loop, parentObject, delay);
 	}

@@ -24,8 +24,9 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 	public AndroidInventory inventory { get { return m_inventory; } }
 
-	/// <summary>For tests only: the next purchase call is paid (a success that stays in the inventory until consumed).</summary>
-	public void MakeNextPurchasePaid()
+	/// <summary>For tests only (visible to the test assembly alone): the next purchase call is paid (a success that
+	/// stays in the inventory until consumed).</summary>
+	internal void MakeNextPurchasePaid()
 	{
 		m_is_next_paid = true;
 	}

@@ -141,6 +141,12 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 			Debug.Log("[PlayServices] Leaderboard " + leaderboardId + ": no scores");
 	}
 
+	public void ShowAchievementsUI()
+	{
+		Load();
+		Debug.Log("[PlayServices] Achievements: " + (m_achievements.Count > 0 ? string.Join(", ", m_achievements) : "none unlocked"));
+	}
+
 	public void UnlockAchievementById(string achievementId)
 	{
 		Load();

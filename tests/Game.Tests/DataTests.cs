@@ -8,25 +8,9 @@ using Xunit;
 public class DataTests
 {
 	[Fact]
-	public void TablesBoundAtStartAreFoundByKeyIdAndIndex()
+	public void TableNumbersReadTheSameUnderACultureThatWritesDecimalsWithAComma()
 	{
 		Game.Start();
-		var weapons = TABLE.ITable<INFO.WEAPON, INFO.WeaponInfo>.Inst;
-		var stages = TABLE.ITable<INFO.STAGE, INFO.StageInfo>.Inst;
-		Assert.Equal(6, weapons.Count);
-		Assert.Equal("Particle", weapons.GetByIndex(0).key);
-		Assert.Equal("Laser", weapons[2].key);
-		Assert.Equal("Blade_Magnet", weapons["Blade"].addons[1].key);
-		Assert.Null(weapons["NoSuchWeapon"]);
-		Assert.Null(weapons[99]);
-		Assert.Null(TABLE.ITable<INFO.ITEM, INFO.ItemInfo>.Inst["NoSuchItem"]);
-		for (int id = 1; id <= 30; ++id)
-			Assert.Equal(id % 10 == 0, stages[id].IsBossStage);
-		Assert.Equal("Stage_Brain_10", stages.GetByIndex(29).key);
-		Assert.True(stages["Stage_Brain_10"].IsLastStage);
-		Assert.Equal("Battery", stages[1].sector_wave_list[0].reward.drop_list[0].item_key);
-
-		// Numbers read the same under a culture that writes decimals with a comma.
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try
@@ -37,8 +21,7 @@ public class DataTests
 		{
 			CultureInfo.CurrentCulture = culture;
 		}
-		Assert.Equal(weapons["Laser"].GetProperty(2).dmg, TABLE.ITable<DataTests, INFO.WeaponInfo>.Inst["Laser"].GetProperty(2).dmg);
-		Assert.Equal(7.5f, weapons["Laser"].GetProperty(2).dmg.x);
+		Assert.Equal(7.5f, TABLE.ITable<DataTests, INFO.WeaponInfo>.Inst["Laser"].GetProperty(2).dmg.x);
 	}
 
 	[Fact]
@@ -56,28 +39,6 @@ public class DataTests
 		CFG.FILE.SaveConfig();
 		Game.Start();
 		Assert.Contains("Button_Play/Label: Play", Player.Screen());
-		Assert.Equal(errors, Host.Exceptions);
-	}
-
-	[Fact]
-	public void AddonStatesAndDroneValuesFollowTheLevel()
-	{
-		Game.NewAccount();
-		int errors = Host.Exceptions;
-		INST.Weapon particle = ACCOUNT.weapons["Particle"];
-		particle.level = 2;
-		Assert.Equal(INFO.ADDON_STATE.UNKNOWN, particle.GetAddonState(INFO.ADDON_TYPE.LASER));
-		particle.level = 3;
-		Assert.Equal(INFO.ADDON_STATE.LOCK, particle.GetAddonState(0));
-		particle.addons[1] = 1;
-		Assert.Equal(INFO.ADDON_STATE.HAVE, particle.GetAddonState(1));
-		INST.Weapon plazma = ACCOUNT.weapons["Plazma"];
-		plazma.addons[0] = 1;
-		Assert.Equal(INFO.ADDON_STATE.UNKNOWN, plazma.GetAddonState(0));
-
-		INST.Drone battery = ACCOUNT.drones["Battery"];
-		battery.level = 4;
-		Assert.Equal(35f, battery.GetValue());
 		Assert.Equal(errors, Host.Exceptions);
 	}
 

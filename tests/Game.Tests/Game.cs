@@ -63,14 +63,14 @@ static class Game
 			Do("press Panel_Guide_Play OnButton_Next", "run 1");
 	}
 
-	/// <summary>The example in a process of its own (a run of the app) with a new data folder, fed these commands;
-	/// what it printed.</summary>
-	public static string RunExample(params string[] commands)
+	/// <summary>The example in a process of its own (a run of the app) with these arguments (null: a new data folder),
+	/// fed these commands; what it printed.</summary>
+	public static string RunExample(string[] args, params string[] commands)
 	{
-		string data = Path.Combine(Data, "run-" + Guid.NewGuid().ToString("N"));
 		ProcessStartInfo start = new ProcessStartInfo("dotnet");
 		start.ArgumentList.Add(typeof(Player).Assembly.Location);
-		start.ArgumentList.Add(data);
+		foreach (string arg in args ?? new[] { Path.Combine(Data, "run-" + Guid.NewGuid().ToString("N")) })
+			start.ArgumentList.Add(arg);
 		start.RedirectStandardInput = true;
 		start.RedirectStandardOutput = true;
 		using (Process process = Process.Start(start))

@@ -12,12 +12,12 @@ public class OptionTests
 		Game.Do("press Panel_Lobby_Comment OnOK", "run 2", "press UIPanel_Lobby_Main OnButton_Option", "run 2");
 	}
 
-	/// <summary>The lobby music is heard (a source faded out by a cross-fade plays on at volume 0).</summary>
-	static bool LobbyMusicPlays()
+	/// <summary>The clip is heard (a source faded out by a cross-fade plays on at volume 0).</summary>
+	static bool Plays(string clip)
 	{
 		foreach (AudioSource source in Host.FindAll<AudioSource>())
 		{
-			if (source.clip != null && source.clip.name == "Lobby" && source.isPlaying && source.volume > 0)
+			if (source.clip != null && source.clip.name == clip && source.isPlaying && source.volume > 0)
 				return true;
 		}
 		return false;
@@ -28,9 +28,12 @@ public class OptionTests
 	{
 		int exceptions = Host.Exceptions;
 		ToTheOptions();
-		Assert.True(LobbyMusicPlays());
-		Game.Do("press UIPanel_Lobby_Option OnToggle_BGM", "press UIPanel_Lobby_Option OnToggle_Vibe", "run 1");
-		Assert.False(LobbyMusicPlays());
+		Assert.True(Plays("Lobby"));
+		Game.Do("press UIPanel_Lobby_Option OnToggle_BGM", "press UIPanel_Lobby_Option OnToggle_Vibe", "run 31");
+		Assert.False(Plays("Lobby"));
+		// the music only: a button's sound is still heard (the options' own opening sound has ended)
+		Game.Do("press UIPanel_Lobby_Option OnButtonClose", "press UIPanel_Lobby_Main OnButton_Shop");
+		Assert.True(Plays("window_open"));
 		string saved = File.ReadAllText(Path.Combine(Game.Data, "option.xml"));
 		Assert.Contains("sound_music=\"false\"", saved);
 		Assert.Contains("vibe=\"false\"", saved);
@@ -41,12 +44,12 @@ public class OptionTests
 		Game.Start();
 		Assert.False(CFG.SOUND.isEnableMusic);
 		Assert.False(CFG.INPUT.is_vibe);
-		Assert.False(LobbyMusicPlays());
+		Assert.False(Plays("Lobby"));
 		Game.Do("press UIPanel_Lobby_Main OnButton_Option", "run 2");
 		Assert.False(Player.FindPath("Toggle_Vibrate").GetComponent<UIToggle>().value);
 
 		Game.Do("press UIPanel_Lobby_Option OnToggle_BGM", "press UIPanel_Lobby_Option OnToggle_Vibe", "run 1");
-		Assert.True(LobbyMusicPlays());
+		Assert.True(Plays("Lobby"));
 		Assert.True(Player.FindPath("Toggle_Vibrate").GetComponent<UIToggle>().value);
 		Assert.Equal(exceptions, Host.Exceptions);
 	}
@@ -91,7 +94,7 @@ public class OptionTests
 		Assert.Equal(exceptions, Host.Exceptions);
 
 		// YES ends the app: the example stops there, before the commands that follow
-		string output = Game.RunExample("run 90", "press Panel_Lobby_Comment OnOK", "key Escape", "run 1", "press Panel_MessageBox OnYes",
+		string output = Game.RunExample(null, "run 90", "press Panel_Lobby_Comment OnOK", "key Escape", "run 1", "press Panel_MessageBox OnYes",
 			"run 1", "screen");
 		Assert.EndsWith("== quit\n", output);
 	}

@@ -84,23 +84,36 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void TheAdBonusAfterARoundAddsItsCellsOnceARun()
+	public void TheAdBonusAfterARoundIsSavedAndComesOnceARun()
 	{
+		string[] data = { Path.Combine(Game.Data, "ads-" + Guid.NewGuid().ToString("N")) };
 		List<string> commands = new List<string> { "run 90", "press Panel_Lobby_Comment OnOK" };
 		commands.AddRange(ARound());
-		commands.AddRange(new[] { "press Panel_AdsBonus OnButton_ShowAds", "run 2", "screen" });
-		commands.AddRange(ARound());
-		string[] screens = Game.RunExample(commands.ToArray()).Split("[UIPanel_Lobby_Main]");
+		commands.AddRange(new[] { "press Panel_AdsBonus OnButton_ShowAds", "run 2", "screen", "quit" });
+		string[] screens = Game.RunExample(data, commands.ToArray()).Split("[UIPanel_Lobby_Main]");
+		int cells = Cells(screens[2]);
+		Assert.Equal(Cells(screens[1]) + Reward(screens[1], "Panel_AdsBonus"), cells);
 
-		int bonus = int.Parse(Regex.Match(screens[1], @"\[Panel_AdsBonus\]\n  _Group/Label_Reward: x(\d+)").Groups[1].Value);
-		Assert.Equal(Cells(screens[1]) + bonus, Cells(screens[2]));
-		Assert.DoesNotContain("[Panel_AdsBonus]", screens[2]);
+		// the next run of the app starts with the bonus (and the mission reward of its lobby entry), and offers it once
+		commands = new List<string> { "run 90", "screen" };
+		commands.AddRange(ARound());
+		commands.AddRange(ARound());
+		screens = Game.RunExample(data, commands.ToArray()).Split("[UIPanel_Lobby_Main]");
+		Assert.Equal(cells + Reward(screens[1], "Panel_MissionReward"), Cells(screens[1]));
+		Assert.Contains("[Panel_AdsBonus]", screens[2]);
 		Assert.DoesNotContain("[Panel_AdsBonus]", screens[3]);
 	}
 
 	static int Cells(string screen)
 	{
 		return int.Parse(Regex.Match(screen, @"Group/Group_Cell/Label_Value: ([\d,]+)").Groups[1].Value.Replace(",", ""));
+	}
+
+	/// <summary>The reward that a panel on the screen shows, 0 if it is not there.</summary>
+	static int Reward(string screen, string panel)
+	{
+		Match reward = Regex.Match(screen, @"\[" + panel + @"\]\n(  .*\n)*?  _Group/Label_Reward: x([\d,]+)");
+		return reward.Success ? int.Parse(reward.Groups[2].Value.Replace(",", "")) : 0;
 	}
 
 	[Fact]
@@ -126,6 +139,15 @@ public class ServiceTests
 		PLAY.is_cancel_play = false;
 		Game.Start();
 		Assert.Contains("score YOUR_LEADERBOARD_ID 1234", File.ReadAllText(Path.Combine(Game.Data, "PlayGames", "board.txt")));
+
+		// the achievements that the file holds as unlocked are shown
+		MANAGER.UnlockAchieve("ACHIEVEMENT_1");
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		Game.Do("press Lobby_Group_Service OnButton_GooglePlayGameService_ShowAchieve");
+		Console.SetOut(console);
+		Assert.Contains("Achievements: ACHIEVEMENT_1", log.ToString());
 		Assert.Equal(exceptions, Host.Exceptions);
 	}
 
@@ -146,6 +168,8 @@ public class ServiceTests
 		Game.Do("press Panel_Intro OnButtonClose", "run 15");
 		Assert.True(lobby == null);
 		Assert.True(Game.Visible<UIPanel_Lobby_Main>());
+		// no round was played, so none is settled: no score is submitted
+		Assert.False(File.Exists(Path.Combine(Game.Data, "PlayGames", "board.txt")));
 		Assert.Equal(exceptions, Host.Exceptions);
 	}
 }

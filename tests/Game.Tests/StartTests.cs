@@ -59,4 +59,17 @@ public class StartTests
 		Assert.Equal(3000, ACCOUNT.Cell.Value);
 		Assert.True(Game.Visible<Panel_Lobby_Comment>());
 	}
+
+	[Fact]
+	public void AStartInAnotherSceneMakesTheTestAccount()
+	{
+		string play = Game.RunExample(new[] { Path.Combine(Game.Data, "tester-play"), "Scene_Play" }, "run 2", "screen");
+		Assert.Equal(3, play.Split("/Label_Level: 10").Length - 1);
+		Assert.Equal(2, play.Split("/Label_Count: x8").Length - 1);
+		string lobby = Game.RunExample(new[] { Path.Combine(Game.Data, "tester-lobby"), "Scene_Lobby" }, "run 2", "press UIPanel_Lobby_Main OnButton_Play",
+			"run 2", "screen");
+		Assert.Contains("Group/Group_Score/Label_Value: 10,000,000", lobby);
+		Assert.Contains("Group_Levels/Button_Crazy", lobby);
+		Assert.DoesNotContain("Error:", play + lobby);
+	}
 }
