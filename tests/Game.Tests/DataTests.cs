@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issues 6-9: the tables, option.xml read at the title, the INST rules, waves, buffs and effects.</summary>
+/// <summary>Issues 6-9: the tables, option.xml read at the title, waves, buffs and effects.</summary>
 public class DataTests
 {
 	[Fact]
