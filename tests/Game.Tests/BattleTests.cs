@@ -190,7 +190,7 @@ public class BattleTests
 	{
 		int errors = Host.Exceptions;
 		Round(new[] { "Particle" });
-		Game.Do("run 600");
+		PLAYER.DeltaBattery(-20);	// room for the gain, at the start of the round, before any enemy comes near to hit
 		foreach (float x in new[] { 0f, 2.5f })
 		{
 			var dropped = Host.FindAll<Object_Item>();

@@ -108,7 +108,7 @@ public class EnemyTests
 		Game.RunUntil(() => Live<Obstacle_Pocket>().Count > 0, 1800);
 		Game.Do("touch Button_Attack release");
 		Func<bool> shocked = () => Host.FindAll<Effect>().Any(e => e.name.StartsWith("Eff_Buff_Shock"));
-		SteerUntil<Obstacle_Pocket>(null, shocked, 300);
+		SteerUntil<Obstacle_Pocket>(null, shocked, 600);	// the first pocket reaches the breaker after 200 to 300 frames
 		float begin = Time.time;
 		Game.Do("touch Button_Attack press", "run 40");
 		Assert.True(shocked());
@@ -134,8 +134,9 @@ public class EnemyTests
 		Game.Do("touch Button_Attack release");
 		Game.RunUntil(() => PLAY.Mistakes.Value > 0, 1200);
 		Assert.Equal(0, PLAYER.current_combo);
+		int mistakes = PLAY.Mistakes.Value;	// the HUD shows it in the next frame, before that frame's enemies move
 		Player.Run(1);
-		Assert.Contains("Group_Mistake/Label_Value: " + PLAY.Mistakes.Value, Player.Screen());
+		Assert.Contains("Group_Mistake/Label_Value: " + mistakes, Player.Screen());
 		Assert.Equal(errors, Host.Exceptions);
 	}
 

@@ -112,9 +112,11 @@ public class RoundTests
 		Assert.Equal(progress + PLAYER.speed / STAGE.CurrentStageInfo.length, STAGE.ProgressRatio, 3);
 		Assert.False(Active(Hud + "Group_Left/Gauge_Battery/Label_BatteryLow"));
 
-		// the breaker flies into the enemies, fires nothing
-		Steer(() => Active(Hud + "Group_Left/Gauge_Battery/Label_BatteryLow"));
-		Assert.True(PLAYER.TotalBatteryRatio <= 0.15f);
+		// the breaker flies into the enemies, fires nothing; the HUD shows the pinch in the next frame, before that
+		// frame's hits and pickups
+		Steer(() => PLAYER.TotalBatteryRatio <= 0.15f);
+		Player.Run(1);
+		Assert.True(Active(Hud + "Group_Left/Gauge_Battery/Label_BatteryLow"));
 		Assert.True(Active(Hud + "Group_Screen/Frame_Warning"));
 		Assert.Contains(Host.FindAll<AudioSource>(), s => s.clip != null && s.clip.name == "sound_on_pinch_loop" && s.isPlaying);
 		Steer(() => PLAY.phase == PLAY.PHASE.GAMEOVER);
