@@ -293,12 +293,19 @@ namespace UnityEngine
 				if (c is Transform || c.m_destroyed)
 					continue;
 				// A fresh instance (its field initializers run) with the public fields of the original, as
-				// Unity copies serialized fields.
+				// Unity copies serialized fields: a list or an array is copied too, not shared.
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-						f.SetValue(n, f.GetValue(c));
+					{
+						object v = f.GetValue(c);
+						if (v is Array)
+							v = ((Array)v).Clone();
+						else if (v is System.Collections.IList)
+							v = Activator.CreateInstance(v.GetType(), v);
+						f.SetValue(n, v);
+					}
 				}
 				go.Attach(n);
 				map[c] = n;

@@ -68,6 +68,18 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void AParasiteOfAWaveFormsASwarmOfItsOwn()
+	{
+		int errors = Host.Exceptions;
+		Round(15);	// Stage_Bowel_5: waves of Enemy_14 with SWARM level 2 (3 mates)
+		Game.RunUntil(() => Live<Enemy_Parasite>("Enemy_14").Any(e => e.m_linked_list.Count > 0), 1200);
+		Assert.Contains(Live<Enemy_Parasite>("Enemy_14"), e => e.m_linked_list.Count == 3);
+		// each parasite holds links of its own: none is linked to itself
+		Assert.All(Live<Enemy_Parasite>(), e => Assert.DoesNotContain(e.UID, e.m_linked_list));
+		Assert.Equal(errors, Host.Exceptions);
+	}
+
+	[Fact]
 	public void AGhostOfAWaveThrowsDebuffs()
 	{
 		int errors = Host.Exceptions;
