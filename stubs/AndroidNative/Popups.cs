@@ -1,7 +1,7 @@
 // Stand-in for the Android Native plug-in's native pop-ups and proxies: AndroidDialog, AndroidMessage,
 // AndroidRateUsPopUp, AN_PoupsProxy, AN_GMSGeneralProxy, SA_StatusBar. Nothing is shown: each logs what it
-// is given. A dialog answers in the next frame with AndroidDialog.host_answer; the rate-us pop-up dispatches
-// "complete" in the next frame (MANAGER.LinkRating adds its listener after Create returns).
+// is given. A dialog is never answered (nothing raises the accounts event that opens one); the rate-us pop-up
+// dispatches "complete" in the next frame (MANAGER.LinkRating adds its listener after Create returns).
 using System;
 using UnityEngine;
 using UnionAssets.FLE;
@@ -14,9 +14,6 @@ public enum AndroidDialogResult
 
 public class AndroidDialog : MonoBehaviour
 {
-	/// <summary>The answer every dialog gives; the host or a test sets it (default NO).</summary>
-	public static AndroidDialogResult host_answer = AndroidDialogResult.NO;
-
 	public event Action<AndroidDialogResult> OnComplete = delegate { };
 
 	public static AndroidDialog Create(string title, string message, string yes, string no)
@@ -25,14 +22,6 @@ public class AndroidDialog : MonoBehaviour
 		GameObject go = new GameObject("AndroidDialog");
 		DontDestroyOnLoad(go);
 		return go.AddComponent<AndroidDialog>();
-	}
-
-	void Update()
-	{
-		AndroidDialogResult answer = host_answer;
-		Debug.Log("[AndroidDialog] answered " + answer);
-		Destroy(gameObject);
-		OnComplete(answer);
 	}
 }
 

@@ -7,11 +7,7 @@ public class BetterList<T>
 
 	public int size { get { return m_items.Count; } }
 
-	public T this[int i]
-	{
-		get { return m_items[i]; }
-		set { m_items[i] = value; }
-	}
+	public T this[int i] { get { return m_items[i]; } }
 
 	public void Add(T item) { m_items.Add(item); }
 

@@ -172,20 +172,9 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		Vector3[] m_positions = new Vector3[2];
-
-		public float startWidth;
-		public float endWidth;
-
-
-		public void SetVertexCount(int count) { Array.Resize(ref m_positions, count); }
-		public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-
-		public void SetWidth(float start, float end)
-		{
-			startWidth = start;
-			endWidth = end;
-		}
+		public void SetVertexCount(int count) { }
+		public void SetPosition(int index, Vector3 position) { }
+		public void SetWidth(float start, float end) { }
 	}
 
 	public class Mesh : Object

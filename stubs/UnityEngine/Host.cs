@@ -40,9 +40,9 @@ namespace UnityEngine
 
 		internal static void Awake(Component c)
 		{
-			s_components.Add(c);
 			if (c is MonoBehaviour && !c.m_awoken)
 			{
+				s_components.Add(c);
 				c.m_awoken = true;
 				Call(c, "Awake");
 			}

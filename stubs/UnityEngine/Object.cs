@@ -138,7 +138,6 @@ namespace UnityEngine
 		Transform m_transform;
 
 		public string tag = "Untagged";
-		public int layer;
 
 
 		public GameObject(string name) : this(name, false) { }
@@ -230,8 +229,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
 		public void SendMessage(string methodName, object value)
 		{
 			Component[] list = m_components.ToArray();
@@ -280,7 +277,6 @@ namespace UnityEngine
 			go.m_lazy = src.m_lazy;
 			go.m_autoAdd = src.m_autoAdd;
 			go.tag = src.tag;
-			go.layer = src.layer;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			if (parent != null)

@@ -94,12 +94,7 @@ namespace UnityEngine
 				{
 					foreach (string part in path.Split('/'))
 					{
-						Transform child = null;
-						foreach (Transform c in node.transform.Children)
-						{
-							if (c.gameObject.name == part)
-								child = c;
-						}
+						Transform child = node.transform.FindChild(part);
 						if (child == null)
 						{
 							GameObject go = new GameObject(part, true);
@@ -138,17 +133,7 @@ namespace UnityEngine
 				object value;
 				if (text.StartsWith("@"))
 				{
-					Transform target = root.transform;
-					foreach (string part in text.Substring(1).Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
-					{
-						Transform next = null;
-						foreach (Transform c in target.Children)
-						{
-							if (c.gameObject.name == part)
-								next = c;
-						}
-						target = next;
-					}
+					Transform target = text.Length > 1 ? root.transform.FindChild(text.Substring(1)) : root.transform;
 					value = ft == typeof(GameObject) ? (object)target.gameObject : ft == typeof(Transform) ? (object)target : target.gameObject.GetComponentNoAdd(ft) ?? target.gameObject.AddComponent(ft);
 				}
 				else if (typeof(Object).IsAssignableFrom(ft))
@@ -232,17 +217,10 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-
 		public Material(Shader shader) { }
+		public Material(Material source) { name = source.name; }
 
-		public Material(Material source)
-		{
-			name = source.name;
-			m_colors = new Dictionary<string, Color>(source.m_colors);
-		}
-
-		public void SetColor(string propertyName, Color color) { m_colors[propertyName] = color; }
+		public void SetColor(string propertyName, Color color) { }
 	}
 
 	public class Texture : Object
@@ -256,10 +234,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public int width;
-		public int height;
-
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
 		/// <summary>There is no screen to read: the texture stays blank.</summary>
