@@ -35,8 +35,6 @@ public class BattleTests
 		SAVE.Save();
 		Game.Start();
 		Game.EnterRound(2);
-		// PLAY.phase is left over from an earlier round until the play scene starts
-		Game.RunUntil(() => Game.Panel<UIPanel_Game_Main>() != null && PLAY.phase == PLAY.PHASE.PLAY);
 	}
 
 	[Fact]

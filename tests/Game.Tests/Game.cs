@@ -42,6 +42,27 @@ static class Game
 		Start();
 	}
 
+	/// <summary>A saved account with that score and cells (no mission left to reward), entered from the title.</summary>
+	public static void Account(int score, int cells, Action more = null)
+	{
+		NewAccount();
+		ACCOUNT.Score.Base = score;
+		ACCOUNT.Cell.Base = cells;
+		ACCOUNT.MissionId.Base = 21;
+		if (more != null)
+			more();
+		SAVE.Save();
+		Start();
+	}
+
+	/// <summary>Moves the main page n times (next, or previous when n &lt; 0), then does the command (a popup button).</summary>
+	public static void Open(int n, string press)
+	{
+		for (int i = 0; i < Math.Abs(n); ++i)
+			Do("press UIPanel_Lobby_Main OnButton_Move_" + (n > 0 ? "Next" : "Prev"), "run 20");
+		Do(press, "run 2");
+	}
+
 	/// <summary>Every stage of every difficulty open, as for an account that has cleared them.</summary>
 	public static void OpenAllStages()
 	{
@@ -99,11 +120,6 @@ static class Game
 			Player.Run(1);
 		}
 		Assert.Fail("not reached in " + frames + " frames");
-	}
-
-	public static T Panel<T>() where T : IPanel
-	{
-		return UI.GetPanel<T>();
 	}
 
 	public static bool Visible<T>() where T : IPanel

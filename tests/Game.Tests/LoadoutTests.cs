@@ -16,15 +16,9 @@ public class LoadoutTests
 	[Fact]
 	public void WeaponsAreEquippedSwappedAndUnequipped()
 	{
-		Game.NewAccount();
-		ACCOUNT.Score.Base = 100000;
-		ACCOUNT.MissionId.Base = 21;
-		ACCOUNT.weapons["Plazma"].level = 1;
-		SAVE.Save();
-		Game.Start();
+		Game.Account(100000, 3000, () => ACCOUNT.weapons["Plazma"].level = 1);
 		int errors = Host.Exceptions;
-		Game.Do("press UIPanel_Lobby_Main OnButton_Move_Next", "run 20", "press UIPanel_Lobby_Main OnButton_Move_Next", "run 20",
-			"press Lobby_Equip_Weapon OnButton_Popup_Weapons", "run 2");
+		Game.Open(2, "press Lobby_Equip_Weapon OnButton_Popup_Weapons");
 
 		Game.Do("drop ListItem_Weapon#2/Sprite_Icon " + Weapon + "2", "run 2");
 		Assert.Equal("Plazma", Key(1));
@@ -57,17 +51,10 @@ public class LoadoutTests
 	[Fact]
 	public void DronesAndBoostersAreEquippedAndSwapped()
 	{
-		Game.NewAccount();
-		ACCOUNT.Score.Base = 30000;
-		ACCOUNT.MissionId.Base = 21;
-		ACCOUNT.drones["Battery"].level = ACCOUNT.drones["Cell"].level = 1;
-		ACCOUNT.boosters["Battery"].count = 2;
-		SAVE.Save();
-		Game.Start();
+		Game.Account(30000, 3000, () => { ACCOUNT.drones["Battery"].level = ACCOUNT.drones["Cell"].level = 1; ACCOUNT.boosters["Battery"].count = 2; });
 		int errors = Host.Exceptions;
 		INST.Drone battery = ACCOUNT.drones["Battery"], cell = ACCOUNT.drones["Cell"];
-		Game.Do("press UIPanel_Lobby_Main OnButton_Move_Prev", "run 20", "press UIPanel_Lobby_Main OnButton_Move_Prev", "run 20",
-			"press Lobby_Equip_Drone OnButton_Popup_Drones", "run 2");
+		Game.Open(-2, "press Lobby_Equip_Drone OnButton_Popup_Drones");
 
 		Game.Do("drop ListItem_Drone#1/Sprite_Icon " + Drone + "1", "drop ListItem_Drone#2/Sprite_Icon " + Drone + "2", "run 2");
 		Assert.Equal(new INST.Drone[] { battery, cell, null }, PLAYER.drones);
@@ -83,7 +70,7 @@ public class LoadoutTests
 		Assert.Contains("Equip_Drone/Group_Drone/Slot_2/Icon [Icon_Drone_Battery]", Player.Screen());
 		Assert.Single(Host.FindAll<Object_Drone>());
 
-		Game.Do("press UIPanel_Lobby_Main OnButton_Move_Next", "run 20", "press Lobby_Equip_Booster OnButton_Popup_Boosters", "run 2");
+		Game.Open(1, "press Lobby_Equip_Booster OnButton_Popup_Boosters");
 		Game.Do("drop ListItem_Booster#1/Sprite_Icon " + Booster + "1", "drop ListItem_Booster#2/Sprite_Icon " + Booster + "2", "run 2");
 		Game.Do("drop ListItem_Booster#1/Sprite_Icon " + Booster + "2", "run 2");
 		Assert.Equal(new INST.Booster[] { ACCOUNT.boosters["Energy"], ACCOUNT.boosters["Battery"] }, PLAYER.boosters);

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -6,27 +5,6 @@ using Xunit;
 public class LobbyTests
 {
 	const string NoCells = "Label_Message: Not enough cells.";
-
-	/// <summary>A saved account with that score and cells (no mission left to reward), entered from the title.</summary>
-	static void Account(int score, int cells, Action more = null)
-	{
-		Game.NewAccount();
-		ACCOUNT.Score.Base = score;
-		ACCOUNT.Cell.Base = cells;
-		ACCOUNT.MissionId.Base = 21;
-		if (more != null)
-			more();
-		SAVE.Save();
-		Game.Start();
-	}
-
-	/// <summary>Moves the main page n times (next, or previous when n &lt; 0), then does the command (a popup button).</summary>
-	static void Open(int n, string press)
-	{
-		for (int i = 0; i < Math.Abs(n); ++i)
-			Game.Do("press UIPanel_Lobby_Main OnButton_Move_" + (n > 0 ? "Next" : "Prev"), "run 20");
-		Game.Do(press, "run 2");
-	}
 
 	static void Swipe(string page, int dx)
 	{
@@ -42,7 +20,7 @@ public class LobbyTests
 	[Fact]
 	public void MainPageShowsTheAccountAndSwitchesPages()
 	{
-		Account(10000, 7500);
+		Game.Account(10000, 7500);
 		int errors = Host.Exceptions;
 		string screen = Player.Screen();
 		Assert.Contains("Group/Group_Cell/Label_Value: 7,500", screen);
@@ -51,10 +29,10 @@ public class LobbyTests
 		Assert.Contains("Group_OverPower/Label_Value: 150%", screen);
 		Assert.True(Active("UIPanel_Lobby_Main/Group_Mission"));
 
-		Open(2, "run 1");
+		Game.Open(2, "run 1");
 		Assert.True(Active("UIPanel_Lobby_Main/Equip_Weapon"));
 		Assert.False(Active("UIPanel_Lobby_Main/Group_Mission"));
-		Open(-3, "run 1");
+		Game.Open(-3, "run 1");
 		Assert.True(Active("UIPanel_Lobby_Main/Equip_Booster"));
 
 		// a swipe past 30 units turns the page, a shorter one springs back
@@ -93,9 +71,9 @@ public class LobbyTests
 	[Fact]
 	public void BodyUpgradePromotesToTheNextBody()
 	{
-		Account(0, 20000, () => { ACCOUNT.power_level.Base = 3; ACCOUNT.armor_level.Base = ACCOUNT.battery_level.Base = ACCOUNT.energy_level.Base = 2; });
+		Game.Account(0, 20000, () => { ACCOUNT.power_level.Base = 3; ACCOUNT.armor_level.Base = ACCOUNT.battery_level.Base = ACCOUNT.energy_level.Base = 2; });
 		int errors = Host.Exceptions;
-		Open(1, "press Lobby_Equip_Body OnButton_Popup_Body");
+		Game.Open(1, "press Lobby_Equip_Body OnButton_Popup_Body");
 		Game.Do("press ListItem_Body_Property#1 OnButton_Upgrade", "run 1");
 		Assert.Contains("Label_Message: Upgrade Damage? / 115% -> 120%", Player.Screen());
 		Game.Do("press Panel_ConfirmBuy OnYes", "run 2");
@@ -117,9 +95,9 @@ public class LobbyTests
 	[Fact]
 	public void BodyUpgradeChecks()
 	{
-		Account(0, 400, () => ACCOUNT.power_level.Base = 10);
+		Game.Account(0, 400, () => ACCOUNT.power_level.Base = 10);
 		int errors = Host.Exceptions;
-		Open(1, "press Lobby_Equip_Body OnButton_Popup_Body");
+		Game.Open(1, "press Lobby_Equip_Body OnButton_Popup_Body");
 		Game.Do("press ListItem_Body_Property#2 OnButton_Upgrade", "run 1");
 		Assert.Contains(NoCells, Player.Screen());
 		Assert.False(Game.Visible<Panel_ConfirmBuy>());
@@ -145,7 +123,7 @@ public class LobbyTests
 	{
 		Game.NewAccount();
 		Assert.False(Active("UIPanel_Lobby_Main/Group_OverPower"));
-		Account(10000, 7500);
+		Game.Account(10000, 7500);
 		int errors = Host.Exceptions;
 		Game.Do("press UIPanel_Lobby_Main OnButton_OverPower", "run 1");
 		Assert.Contains("Label_Message: Upgrade Over Power? / Damage 150% -> 160%", Player.Screen());
@@ -175,9 +153,9 @@ public class LobbyTests
 	[Fact]
 	public void WeaponsAreBoughtAndUpgraded()
 	{
-		Account(0, 20000);
+		Game.Account(0, 20000);
 		int errors = Host.Exceptions;
-		Open(2, "press Lobby_Equip_Weapon OnButton_Popup_Weapons");
+		Game.Open(2, "press Lobby_Equip_Weapon OnButton_Popup_Weapons");
 		Game.Do("press ListItem_Weapon#2 OnButton_Buy", "run 1");
 		Assert.Contains("Label_Message: Buy Plasma Cannon?", Player.Screen());
 		Game.Do("press Panel_ConfirmBuy OnYes", "run 1", "press ListItem_Weapon#1 OnButton_Upgrade", "run 1", "press Panel_ConfirmBuy OnYes", "run 2");
@@ -193,9 +171,9 @@ public class LobbyTests
 	[Fact]
 	public void WeaponChecks()
 	{
-		Account(0, 3000, () => ACCOUNT.weapons["Blade"].level = 10);
+		Game.Account(0, 3000, () => ACCOUNT.weapons["Blade"].level = 10);
 		int errors = Host.Exceptions;
-		Open(2, "press Lobby_Equip_Weapon OnButton_Popup_Weapons");
+		Game.Open(2, "press Lobby_Equip_Weapon OnButton_Popup_Weapons");
 		// Laser needs two weapon slots
 		Assert.False(Active("ListItem_Weapon#3/Group_Button/Button_Buy"));
 		Assert.True(Active("ListItem_Weapon#3/Group_Button/Group_Locked"));
@@ -215,9 +193,9 @@ public class LobbyTests
 	[Fact]
 	public void AWeaponAddOnIsInstalled()
 	{
-		Account(0, 5000, () => ACCOUNT.weapons["Particle"].level = 3);
+		Game.Account(0, 5000, () => ACCOUNT.weapons["Particle"].level = 3);
 		int errors = Host.Exceptions;
-		Open(2, "press Lobby_Equip_Weapon OnButton_Popup_Weapons");
+		Game.Open(2, "press Lobby_Equip_Weapon OnButton_Popup_Weapons");
 		// the second add-on needs level 6: unknown, and its icon takes no touch
 		Assert.False(Player.FindPath("ListItem_Weapon#1/Group_AddOn/Button_Addon_2").GetComponent<Collider>().enabled);
 		Game.Do("press ListItem_Weapon#1 OnButton_Addon_2", "run 2");
@@ -243,12 +221,12 @@ public class LobbyTests
 	public void DronesAreBoughtAndUpgraded()
 	{
 		Game.NewAccount();
-		Open(-2, "press Lobby_Equip_Drone OnButton_Popup_Drones");
+		Game.Open(-2, "press Lobby_Equip_Drone OnButton_Popup_Drones");
 		Assert.True(Active("ListItem_Drone#1/Group_Locked"));
 		Assert.False(Active("ListItem_Drone#1/Group_Button/Button_Buy"));
-		Account(30000, 20000, () => ACCOUNT.drones["Stalker"].level = 10);
+		Game.Account(30000, 20000, () => ACCOUNT.drones["Stalker"].level = 10);
 		int errors = Host.Exceptions;
-		Open(-2, "press Lobby_Equip_Drone OnButton_Popup_Drones");
+		Game.Open(-2, "press Lobby_Equip_Drone OnButton_Popup_Drones");
 		Game.Do("press ListItem_Drone#1 OnButton_Buy", "run 1", "press Panel_ConfirmBuy OnYes", "run 1",
 			"press ListItem_Drone#1 OnButton_Upgrade", "run 1");
 		Assert.Contains("Label_Message: Upgrade the drone? / Extra battery 20 -> 25", Player.Screen());
@@ -270,12 +248,12 @@ public class LobbyTests
 	public void BoosterChargesAreBought()
 	{
 		Game.NewAccount();
-		Open(-1, "press Lobby_Equip_Booster OnButton_Popup_Boosters");
+		Game.Open(-1, "press Lobby_Equip_Booster OnButton_Popup_Boosters");
 		Assert.True(Active("ListItem_Booster#1/Group_Locked"));
 		Assert.False(Active("ListItem_Booster#1/Button_Buy"));
-		Account(10000, 700);
+		Game.Account(10000, 700);
 		int errors = Host.Exceptions;
-		Open(-1, "press Lobby_Equip_Booster OnButton_Popup_Boosters");
+		Game.Open(-1, "press Lobby_Equip_Booster OnButton_Popup_Boosters");
 		Game.Do("press ListItem_Booster#1 OnButton_Buy", "run 1", "press ListItem_Booster#1 OnButton_Buy", "run 1");
 		Assert.Equal(2, ACCOUNT.boosters["Battery"].count);
 		Assert.Contains("ListItem_Booster/Label_Count: x2", Player.Screen());

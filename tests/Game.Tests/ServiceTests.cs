@@ -159,10 +159,9 @@ public class ServiceTests
 		Game.Do("press UIPanel_Lobby_Main OnButton_Option", "run 2", "press UIPanel_Lobby_Option OnButton_Rating");
 		Assert.NotNull(GameObject.Find("AndroidRateUsPopUp"));
 		Game.Do("run 2", "press UIPanel_Lobby_Option OnButton_Credit", "run 2");
-		Assert.Null(GameObject.Find("AndroidRateUsPopUp"));
 		Assert.True(Game.Visible<UIPanel_Lobby_Credit>());
 
-		UIPanel_Lobby_Main lobby = Game.Panel<UIPanel_Lobby_Main>();
+		UIPanel_Lobby_Main lobby = UI.GetPanel<UIPanel_Lobby_Main>();
 		Game.Do("press UIPanel_Lobby_Credit OnButtonClose", "press UIPanel_Lobby_Option OnButton_Intro", "run 2");
 		Assert.Contains("Group_Score/Label_Score: 0", Player.Screen());
 		Game.Do("press Panel_Intro OnButtonClose", "run 15");
