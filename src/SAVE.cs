@@ -239,22 +239,21 @@ public static class SAVE
 
     private static bool BindData()
     {
-        // Plain values are copied without the INVALID_NUMBER check that the weapon, drone and
-        // booster loaders do, so keys missing from an older file come through as that raw number.
-        ACCOUNT.Score.Base = m_storage.GetNumber(SCORE);
-        ACCOUNT.Cell.Base = m_storage.GetNumber(CELL);
+        // A key missing from an older file gets the value that a new account starts with.
+        ACCOUNT.Score.Base = GetNumber(SCORE, 0);
+        ACCOUNT.Cell.Base = GetNumber(CELL, CFG.PUBLISH.new_cell_amount.Value);
 
-        ACCOUNT.power_level.Base = m_storage.GetNumber(BODY_POWER);
-        ACCOUNT.armor_level.Base = m_storage.GetNumber(BODY_ARMOR);
-        ACCOUNT.battery_level.Base = m_storage.GetNumber(BODY_BATTERY);
-        ACCOUNT.energy_level.Base = m_storage.GetNumber(BODY_ENERGY);
+        ACCOUNT.power_level.Base = GetNumber(BODY_POWER, 0);
+        ACCOUNT.armor_level.Base = GetNumber(BODY_ARMOR, 0);
+        ACCOUNT.battery_level.Base = GetNumber(BODY_BATTERY, 0);
+        ACCOUNT.energy_level.Base = GetNumber(BODY_ENERGY, 0);
 
-        ACCOUNT.critical_level.Base = m_storage.GetNumber(CRITICAL_LEVEL);
-        ACCOUNT.overpower_level.Base = m_storage.GetNumber(OVERPOWER_LEVEL);
+        ACCOUNT.critical_level.Base = GetNumber(CRITICAL_LEVEL, -1);
+        ACCOUNT.overpower_level.Base = GetNumber(OVERPOWER_LEVEL, -1);
 
-        ACCOUNT.weapon_slots.Base = m_storage.GetNumber(SLOTS_WEAPON);
-        ACCOUNT.drone_slots.Base = m_storage.GetNumber(SLOTS_DRONE);
-        ACCOUNT.booster_slots.Base = m_storage.GetNumber(SLOTS_BOOSTER);
+        ACCOUNT.weapon_slots.Base = GetNumber(SLOTS_WEAPON, 1);
+        ACCOUNT.drone_slots.Base = GetNumber(SLOTS_DRONE, 0);
+        ACCOUNT.booster_slots.Base = GetNumber(SLOTS_BOOSTER, 0);
 
         // Items are rebuilt from the current tables rather than from the file. Table entries with
         // no saved data get level or count 0, and saved keys no longer in the tables are dropped.
@@ -334,10 +333,10 @@ public static class SAVE
         }
 
         // 플레이어 정보
-        ACCOUNT.MissionId.Base = m_storage.GetNumber(CURRENT_MISSIONID);
-        ACCOUNT.Level.Base = m_storage.GetNumber(CURRENT_LEVEL);
-        ACCOUNT.StageId.Base = m_storage.GetNumber(CURRENT_STAGEID);
-        ACCOUNT.BreakCount.Base = m_storage.GetNumber(CURRENT_BREAKCOUNT);
+        ACCOUNT.MissionId.Base = GetNumber(CURRENT_MISSIONID, 1);
+        ACCOUNT.Level.Base = GetNumber(CURRENT_LEVEL, 0);
+        ACCOUNT.StageId.Base = GetNumber(CURRENT_STAGEID, 1);
+        ACCOUNT.BreakCount.Base = GetNumber(CURRENT_BREAKCOUNT, 0);
 
         // 난이도별 스테이지 기록을 새로 작성함
         ACCOUNT.Record_Stages[0].Clear();
@@ -545,6 +544,16 @@ public static class SAVE
         {
             root.WriteTo(writer);
         }
+    }
+
+    /// <summary>
+    /// The saved number, or default_value when the key is missing.
+    /// </summary>
+    static int GetNumber(string key, int default_value)
+    {
+        int value = m_storage.GetNumber(key);
+
+        return value == INVALID_NUMBER ? default_value : value;
     }
 
     static void LoadWeapon(string key)

@@ -48,6 +48,23 @@ public class StartTests
 	}
 
 	[Fact]
+	public void AnOlderSaveWithoutSomeKeysLoadsWithANewAccountsValuesForThem()
+	{
+		Game.NewAccount();
+		int exceptions = Host.Exceptions;
+		FILE.Storage older = new FILE.Storage();
+		older.SetNumber("CELL", 4321);
+		older.Save("_s1_");
+
+		Game.Start();
+		Assert.Equal(4321, ACCOUNT.Cell.Value);
+		Assert.Contains("Group_Record/Label_Break_Value: 0", Player.Screen());
+		Assert.Contains("Group_Record/Label_Stage_Value: Vessel 1", Player.Screen());
+		Assert.Equal(-1, ACCOUNT.critical_level.Value);
+		Assert.Equal(exceptions, Host.Exceptions);
+	}
+
+	[Fact]
 	public void AnUnreadableSaveGivesANewAccount()
 	{
 		Game.NewAccount();
