@@ -448,8 +448,8 @@ public static class ACCOUNT
     {
         try
         {
-            // The wait overlay is released by ActionGameSaveResult on completion, or by the catch
-            // block on an exception.
+            // The wait overlay is released by ActionGameSaveResult on completion, or here when
+            // there is no data or on an exception.
             UI.Wait();
 
             string FileName = "ACCOUNTDATA";
@@ -469,12 +469,15 @@ public static class ACCOUNT
 
             byte[] rawdata = SAVE.GetData();
 
-            // When GetData returns null no snapshot is requested, and neither the wait overlay nor
-            // a message is cleared here.
             if (rawdata != null)
             {
                 GooglePlaySavedGamesManager.ActionGameSaveResult += ActionGameSaveResult;
                 GooglePlaySavedGamesManager.instance.CreateNewSnapshot(FileName, Description, screenImage, rawdata, TotalPlayedTime);
+            }
+            else
+            {
+                UI.ReleaseWait();
+                UI.MessageBox("BACKUP_FAILED");
             }
         }
         catch (System.Exception)
