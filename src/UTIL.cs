@@ -48,12 +48,12 @@ public static class UTIL
 			  try
 			  {
 			    // Cultures that RegionInfo rejects throw and are skipped by the empty catch; a key
-			    // that already exists also makes Add throw, so the first culture for a symbol
-			    // wins.
+			    // that already exists also makes Add throw, so the first culture for a currency
+			    // code wins.
 			    System.Globalization.RegionInfo region = new System.Globalization.RegionInfo(culture.LCID);
 			    if(region != null)
 			    {
-			      string str = region.CurrencySymbol;
+			      string str = region.ISOCurrencySymbol;
 			      string code = culture.NumberFormat.CurrencySymbol;
 				  if (str == "JPY") {
 					code = "￥";
