@@ -178,9 +178,7 @@ public class XMLElement : IXMLNode {
 
         if(str == null || str.Length == 0 ) return defaultValue;
 
-        // Parsed with the current culture, so the decimal separator depends on the device's
-        // culture.
-        return (float)System.Convert.ToDouble(GetAttribute(attrName));
+        return (float)System.Convert.ToDouble(GetAttribute(attrName), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public bool GetAttribute_bool(string attrName, bool defaultValue = false) {
@@ -197,7 +195,7 @@ public class XMLElement : IXMLNode {
     /// FormatException.
     /// </summary>
     public double GetAttribute_double(string attrName) {
-        return System.Convert.ToDouble(GetAttribute(attrName));
+        return System.Convert.ToDouble(GetAttribute(attrName), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>
