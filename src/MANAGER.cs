@@ -412,8 +412,10 @@ public static class MANAGER
 	public static void PlayService_ToggleConnect ()
 	{
 		if (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) {
-			// The default account is cleared before disconnecting.
+			// The default account and the saved sign-in are cleared before disconnecting.
 			AN_GMSGeneralProxy.clearDefaultAccount ();
+			CFG.LOGIN.is_connected_googleplay = false;
+			CFG.FILE.SaveConfig ();
 			SA_Singleton<GooglePlayConnection>.instance.disconnect ();
 		} else {
 			PlayService_Connect ();
