@@ -142,10 +142,11 @@ namespace FILE
 			byte[] temp = System.BitConverter.GetBytes(encrypted_buffer.Length);
 
 			string save_path = Application.persistentDataPath + "/" + file_name;
-			FileStream stream = new FileStream(save_path, FileMode.Create, FileAccess.Write);
-			stream.Write(temp, 0, temp.Length);
-			stream.Write(encrypted_buffer, 0, encrypted_buffer.Length);
-			stream.Dispose();
+			using (FileStream stream = new FileStream(save_path, FileMode.Create, FileAccess.Write))
+			{
+				stream.Write(temp, 0, temp.Length);
+				stream.Write(encrypted_buffer, 0, encrypted_buffer.Length);
+			}
 		}
 
 		public bool Load(string file_name)
@@ -155,15 +156,17 @@ namespace FILE
 			{
 				if (System.IO.File.Exists(save_path))
 				{
-					FileStream stream = new FileStream(save_path, FileMode.Open, FileAccess.Read);
-					byte[] temp = new byte[4];
-					// Reads the length prefix written by Save. Any exception in this path, such as
-					// a short file or a bad pad, makes Load return false.
-					stream.Read(temp, 0, 4);
-					int length = System.BitConverter.ToInt32(temp, 0);
-					byte[] encrypted_buffer = new byte[length];
-					stream.Read(encrypted_buffer, 0, length);
-					stream.Dispose();
+					byte[] encrypted_buffer;
+					using (FileStream stream = new FileStream(save_path, FileMode.Open, FileAccess.Read))
+					{
+						byte[] temp = new byte[4];
+						// Reads the length prefix written by Save. Any exception in this path, such as
+						// a short file or a bad pad, makes Load return false.
+						stream.Read(temp, 0, 4);
+						int length = System.BitConverter.ToInt32(temp, 0);
+						encrypted_buffer = new byte[length];
+						stream.Read(encrypted_buffer, 0, length);
+					}
 
 					string password = "PASSWORD_PLACEHOLDER";
 					string salt = "SALT_PLACEHOLDER";
