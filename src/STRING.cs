@@ -20,7 +20,7 @@ static class STRING
     
     public static string ToNumberString(uint number)
     {
-        return ToNumberString((int)number);
+        return number.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public static string ToNumberString(int number)
