@@ -65,6 +65,7 @@ public static class SOUND
 
 		AddBGM("Lobby", "Sound/BGM/Lobby");
 		AddBGM("Play", "Sound/BGM/Play");
+		BindVoiceTable();
 	}
 
 	public static void AddBGM(string keyName, string path)
@@ -429,14 +430,14 @@ public static class SOUND
 	/// </summary>
 	static void ProcessVoice()
 	{
-		foreach (VoiceSet voiceInfo in m_voiceInstList)
+		for (int i = 0; i < m_voiceInstList.size; i++)
 		{
+			VoiceSet voiceInfo = m_voiceInstList[i];
 			if (voiceInfo.source != null)
 			{
 				if (!voiceInfo.source.isPlaying)
 				{
-					// Removing an item while a foreach is still iterating over the list.
-					m_voiceInstList.Remove(voiceInfo);
+					m_voiceInstList.RemoveAt(i--);
 				}
 				else
 				{

@@ -17,7 +17,7 @@ public class BetterList<T>
 
 	public void Clear() { m_items.Clear(); }
 
-	/// <summary>Walks the items by index, so removing one inside the loop does not throw (SOUND.ProcessVoice does).</summary>
+	/// <summary>Walks the items by index, so removing one inside the loop does not throw.</summary>
 	public IEnumerator<T> GetEnumerator()
 	{
 		for (int i = 0; i < m_items.Count; ++i)
