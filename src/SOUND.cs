@@ -211,12 +211,12 @@ public static class SOUND
 	}
 
 	/// <summary>
-	/// Asking for the index already playing does nothing. While music is disabled only the index is
-	/// recorded, so CheckBGMOn can start it later.
+	/// Asking for the index already playing does nothing; a stopped one starts again. While music
+	/// is disabled only the index is recorded, so CheckBGMOn can start it later.
 	/// </summary>
 	public static void PlayBGM(int index, float crossfade_time)
 	{
-		if (m_currentBgmIndex != index)
+		if (m_currentBgmIndex != index || m_bgmSource == null || !m_bgmSource.isPlaying)
 		{
 			m_currentBgmIndex = index;
 
@@ -316,7 +316,8 @@ public static class SOUND
 
 	public static void ResumeBGM()
 	{
-		PlayCurrentBGM(true);
+		if (m_isEnableBGM)
+			PlayCurrentBGM(true);
 	}
 	
 	public static void StopBGM()
