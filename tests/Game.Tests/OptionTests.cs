@@ -55,6 +55,39 @@ public class OptionTests
 	}
 
 	[Fact]
+	public void TheMusicStartsAgainOnlyWhenOnAndTheVoicesPlayInTurn()
+	{
+		int exceptions = Host.Exceptions;
+		ToTheOptions();
+		SOUND.StopBGM();
+		SOUND.PlayBGM("Lobby");
+		Assert.True(Plays("Lobby"));
+		SOUND.FadeOutBGM(0.5f);
+		Game.Do("run 20");
+		Assert.False(Plays("Lobby"));
+		SOUND.PlayBGM("Lobby");
+		Assert.True(Plays("Lobby"));
+
+		// paused and resumed with the music off: still silent
+		Game.Do("press UIPanel_Lobby_Option OnToggle_BGM", "run 1");
+		SOUND.PauseBGM();
+		SOUND.ResumeBGM();
+		Assert.False(Plays("Lobby"));
+		Game.Do("press UIPanel_Lobby_Option OnToggle_BGM", "run 1");
+
+		// voice types from the voice table, one after another in the order asked
+		SOUND.PlayVoice("voice_Yes", (GameObject)null);
+		SOUND.PlayVoice("voice_Yeah", (GameObject)null);
+		SOUND.PlayVoice("voice_OhYeah", (GameObject)null);
+		Game.Do("run 1");
+		Assert.True(Plays("voice_Yes"));
+		Game.Do("run 40");
+		Assert.True(Plays("voice_Yeah"));
+		Assert.False(Plays("voice_OhYeah"));
+		Assert.Equal(exceptions, Host.Exceptions);
+	}
+
+	[Fact]
 	public void TheLanguageSwitchChangesTheTextsOnScreen()
 	{
 		int exceptions = Host.Exceptions;
