@@ -85,6 +85,7 @@ public static class SOUND
 		for (int i = 0; i < m_soundList.size; i++)
 		{
 			m_soundList[i].Stop();
+			GameObject.Destroy(m_soundList[i]);
 		}
 
 		m_soundList.Clear();
@@ -185,6 +186,11 @@ public static class SOUND
 			if (ratio >= 1.0f)
 			{
 				m_isCrossFading = false;
+				if (m_fadeOutBGM != null)
+				{
+					GameObject.Destroy(m_fadeOutBGM);
+					m_fadeOutBGM = null;
+				}
 			}
 		}
 	}
@@ -237,7 +243,7 @@ public static class SOUND
 
 	/// <summary>
 	/// The current source becomes the fade-out source and a new AudioSource plays the new track
-	/// from volume 0. Any source that was still fading out is stopped first, so no more than two
+	/// from volume 0. Any source that was still fading out is destroyed first, so no more than two
 	/// tracks overlap.
 	/// </summary>
 	static void CrossFadeBGM()
@@ -254,7 +260,7 @@ public static class SOUND
 		// stop fading.
 		if (m_fadeOutBGM != null)
 		{
-			m_fadeOutBGM.Stop();
+			GameObject.Destroy(m_fadeOutBGM);
 			m_fadeOutBGM = null;
 		}
 
@@ -393,7 +399,7 @@ public static class SOUND
 
 	/// <summary>
 	/// The caller does not own the returned source: Process destroys it once it stops playing, and
-	/// EndScene stops it and drops it from the list.
+	/// EndScene stops and destroys it.
 	/// </summary>
 	static public AudioSource PlaySound(AudioClip soundClip, float volume, bool loop = false, GameObject parentObject = null, float delay = 0)
 	{

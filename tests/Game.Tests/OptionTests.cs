@@ -12,7 +12,7 @@ public class OptionTests
 		Game.Do("press Panel_Lobby_Comment OnOK", "run 2", "press UIPanel_Lobby_Main OnButton_Option", "run 2");
 	}
 
-	/// <summary>The clip is heard (a source faded out by a cross-fade plays on at volume 0).</summary>
+	/// <summary>The clip is heard (during a cross-fade the old source plays on, fading out).</summary>
 	static bool Plays(string clip)
 	{
 		foreach (AudioSource source in Host.FindAll<AudioSource>())
