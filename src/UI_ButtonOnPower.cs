@@ -6,7 +6,7 @@ public class UI_ButtonOnPower : MonoBehaviour
 
 	void OnPress(bool isPressed) 
 	{
-		if (null != button_power_ready)
+		if (isPressed && null != button_power_ready)
 		{
 			button_power_ready.OnBegin();
 		}

@@ -150,6 +150,8 @@ public class BattleTests
 		Assert.Equal(1.5f, PLAYER.damage_scale);
 		Assert.Equal(PLAYER.energy_max, PLAYER.energy);
 		Assert.Contains("Group_Right/Button_OverPower/Label_Value: 9", Player.Screen());
+		// the tap (a press and its release) starts it once
+		Assert.Single(Host.FindAll<AudioSource>(), s => s.clip != null && s.clip.name == "sound_on_overpower");
 
 		// no more kills, so that no dropped power item refills the gauge once it is empty
 		Game.Do("touch " + Input + "Button_Attack release");
