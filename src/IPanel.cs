@@ -48,7 +48,7 @@ public class IPanel : MonoBehaviour {
 		OnStart();
 	}
 
-	private void Destroy()
+	private void OnDestroy()
 	{
 		UI.RemovePanel(this);
 	}
