@@ -18,7 +18,7 @@ public class UIEff_Blink : MonoBehaviour
 
 		m_elapsed_time += dt;
 
-		float value = Mathf.Sin(m_elapsed_time * Mathf.PI * 2) * 0.5f + 0.5f; 
+		float value = Mathf.Sin(m_elapsed_time * Mathf.PI * 2 * frequency) * 0.5f + 0.5f; 
 		Color current_color = Color.Lerp(color_1, color_2, value);
 		if (target_label != null)
 			target_label.color = current_color;
