@@ -368,7 +368,7 @@ public class UIPanel_Lobby_Main : IPanel
             m_group_equip_drone.gameObject.SetActive(true);
             m_group_equip_drone.localPosition = new Vector3(-1000f, m_group_offset_y, 0);
             dest_equip_drone_x = 0;
-            m_group_equip_weapon.gameObject.SetActive(true);
+            m_group_equip_booster.gameObject.SetActive(true);
             dest_equip_weapon_x = 1000f;
             dest_equip_booster_x = 1000f;
             dest_mission_x = 1000f;
@@ -379,7 +379,7 @@ public class UIPanel_Lobby_Main : IPanel
             m_group_equip_weapon.gameObject.SetActive(true);
             m_group_equip_weapon.localPosition = new Vector3(-1000f, m_group_offset_y, 0);
             dest_equip_weapon_x = 0;
-            m_group_equip_body.gameObject.SetActive(true);
+            m_group_equip_drone.gameObject.SetActive(true);
             dest_equip_body_x = 1000f;
             dest_equip_drone_x = 1000f;
             dest_equip_booster_x = 1000f;

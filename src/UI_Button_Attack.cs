@@ -40,6 +40,10 @@ public class UI_Button_Attack : MonoBehaviour
 			{
 				m_isPressed = true;
 			}
+			else if(Input.GetKeyUp(KeyCode.Return))
+			{
+				OnPress(false);
+			}
 		}
 
 		if(m_isPressed)
