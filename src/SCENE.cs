@@ -93,12 +93,11 @@ public static class SCENE
 	//-----------------------------------------------------------------
 	private static void CreatePool()
 	{
-		// The bullets are queued by CreateBullet itself, so the result is only used to deactivate
-		// them.
 		for(int i = 0; i < DEFAULT_BULLET_POOL_COUNT; ++i)
 		{
 			ISceneObject obj = CreateBullet(ISceneObject.TYPE.BULLET_PARTICLE, "Bullet_Particle");
 			obj.gameObject.SetActive(false);
+			m_pool_bullet_particle.Enqueue(obj);
 		}
 	}		
 	
@@ -630,12 +629,6 @@ public static class SCENE
 		go.transform.localScale			= Vector3.one;
 		
 		ISceneObject obj	= go.GetComponent<ISceneObject>();
-		
-		// 파티클 총알일 경우 풀로 이동
-		if(type == ISceneObject.TYPE.BULLET_PARTICLE)
-		{
-			m_pool_bullet_particle.Enqueue(obj);
-		}
 		
 		return obj;
 	}
