@@ -184,9 +184,7 @@ public class Object_Breaker : ISceneObject
     }
 
     /// <summary>
-    /// Booster slots keep the index of PLAYER.boosters only while every slot holds a known key. A
-    /// null or unknown entry is skipped and shifts later boosters down, while PlayBooster still
-    /// indexes PLAYER.boosters directly.
+    /// Booster slots keep the index of PLAYER.boosters: a null or unknown entry holds null.
     /// </summary>
     private void BindBoosters()
     {
@@ -195,11 +193,10 @@ public class Object_Breaker : ISceneObject
         for (int i = 0; i < PLAYER.boosters.Length; ++i)
         {
             INST.Booster info = PLAYER.boosters[i];
+            IBooster booster = null;
 
             if (info != null)
             {
-                IBooster booster = null;
-
                 if (info.Info.key == "Battery")
                     booster = new Booster_Battery();
                 else if (info.Info.key == "Energy")
@@ -214,18 +211,17 @@ public class Object_Breaker : ISceneObject
                     booster = new Booster_WebGate();
 
                 if (booster != null)
-                {
                     booster.Bind(transform, info);
-                    m_boosters.Add(booster);
-                }
             }
+            m_boosters.Add(booster);
         }
     }
 
     private void DestroyBooster()
     {
         for (int i = 0; i < m_boosters.Count; ++i)
-            m_boosters[i].OnDestroy();
+            if (m_boosters[i] != null)
+                m_boosters[i].OnDestroy();
     }
 
     public IBooster GetBooster(int index)
@@ -243,7 +239,7 @@ public class Object_Breaker : ISceneObject
 
         INST.Booster info = PLAYER.boosters[index];
 
-        if (info != null && info.count > 0)
+        if (m_boosters[index] != null && info.count > 0)
         {
             // The charge is consumed before Play, and only when at least one charge is left.
             info.count--;
@@ -255,7 +251,8 @@ public class Object_Breaker : ISceneObject
     private void ProcessBoosters(float deltaTime)
     {
         for (int i = 0; i < m_boosters.Count; ++i)
-            m_boosters[i].Process(deltaTime);
+            if (m_boosters[i] != null)
+                m_boosters[i].Process(deltaTime);
     }
 
     private void PreCheckBuff()

@@ -114,13 +114,14 @@ public class Object_Drone_Stalker : Object_Drone
 
 				// The three launch sounds are staggered 0.3 seconds apart.
 				SOUND.PlaySoundDelayed("Sound/Effect/Play/Drone/drone_stalker", 0.5f, false, null, i * 0.3f);
-			}
 
-			Object_Enemy next_target = SCENE.GetNearestEnemy(this.transform.position, 100.0f, m_target_list);
+				// The next bullet takes the nearest enemy not yet targeted, or this one again.
+				Object_Enemy next_target = SCENE.GetNearestEnemy(this.transform.position, 100.0f, m_target_list);
 
-			if (next_target != null)
-			{
-				target = next_target;
+				if (next_target != null)
+				{
+					target = next_target;
+				}
 			}
 
 			Clear();

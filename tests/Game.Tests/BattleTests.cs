@@ -29,6 +29,8 @@ public class BattleTests
 		}
 		for (int i = 0; boosters != null && i < boosters.Length; ++i)
 		{
+			if (boosters[i] == null)
+				continue;
 			PLAYER.boosters[i] = ACCOUNT.boosters[boosters[i]];
 			PLAYER.boosters[i].count = 3;
 		}
@@ -182,6 +184,26 @@ public class BattleTests
 		Assert.Equal(2, PLAYER.boosters[0].count);
 		Assert.InRange(SCENE.player.GetBooster(0).LeftTime, 39, 40);
 		Assert.Contains("Button_Booster_Slot_1/Label_CoolTime: 4", Player.Screen());
+		Assert.Equal(errors, Host.Exceptions);
+	}
+
+	[Fact]
+	public void ABoosterAfterAnEmptySlotPlaysAndTheStalkerSpreadsItsVolley()
+	{
+		int errors = Host.Exceptions;
+		Round(new[] { "Particle" }, new[] { "Stalker" }, new[] { null, "Magnetic" });
+		string slot = "UIPanel_Game_Main/Group_Left/Button_Booster_Slot_2";
+		Game.Do("touch " + slot + " press", "touch " + slot + " release", "run 1");
+		Assert.Equal(2, PLAYER.boosters[1].count);
+		Assert.Equal(3.5f, PLAYER.Magnetic);
+
+		// three Enemy_4 (80 to 119 hp) ahead when the charged drone fires: one shot of 40 each, none dies
+		Game.RunUntil(() => Host.FindAll<Transform>().Count(t => t.name == "Eff_Stalker_Ready") == 3, 600);
+		Game.Do("run 30");
+		var enemies = new[] { -1f, 1f, -1f }.Select((x, i) => SCENE.CreateEnemy("Enemy_4", new Vector3(x, 0, 45 + 5 * i))).ToList();
+		Game.RunUntil(() => Host.FindAll<Bullet_Drone_Stalker>().Count > 0, 60);
+		Game.RunUntil(() => Host.FindAll<Bullet_Drone_Stalker>().Count == 0, 90);
+		Assert.DoesNotContain(enemies, e => e.IsDead);
 		Assert.Equal(errors, Host.Exceptions);
 	}
 
