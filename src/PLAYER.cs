@@ -172,12 +172,13 @@ public static class PLAYER
 	/// <summary>
 	/// Picks the highest body row whose required_level the account meets, scanning from the end so
 	/// the first match wins; rows are assumed sorted by required_level. Returns true only when the
-	/// body changed, which also rebuilds the player.
+	/// body changed from the previous one, which also rebuilds the player.
 	/// </summary>
 	public static bool CheckBodyInfo()
 	{
 		// 우선 0레벨 리스트에 대한 정보로 지정
-		body_info = TABLE.BODY.Inst[0];
+		if (body_info == null)
+			body_info = TABLE.BODY.Inst[0];
 
 		bool b_updated = false;
 		int count = TABLE.BODY.Inst.Count;

@@ -87,6 +87,11 @@ public class LobbyTests
 
 		Game.Do("press UIPanel_Lobby_Body OnButton_MoreDetail", "run 2");
 		Assert.Contains("Group_Next/Label_Class: Breaker Mk.III", Player.Screen());
+		// an upgrade that keeps the body keeps the model
+		Object_Breaker model = SCENE.player;
+		Game.Do("press ListItem_Body_Property#2 OnButton_Upgrade", "run 1", "press Panel_ConfirmBuy OnYes", "run 2");
+		Assert.Equal(3, ACCOUNT.armor_level.Value);
+		Assert.Same(model, SCENE.player);
 		Assert.Equal(errors, Host.Exceptions);
 		Game.Start();
 		Assert.Equal(4, ACCOUNT.power_level.Value);
