@@ -109,6 +109,7 @@ public class Weapon_Ion : IWeapon
 
     protected override void OnDeselect()
     {
+        OnPressEnd();
         gameObject.SetActive(false);
     }
 

@@ -67,6 +67,15 @@ public class Weapon_Plazma : IWeapon
 	
 	protected override void OnDeselect()
 	{
+		// A charge still held is dropped: its aim effect and charge sound stop, and energy
+		// regeneration is no longer halved.
+		if(m_eff_aim != null)
+		{
+			m_eff_aim.Stop(true);
+			m_eff_aim = null;
+		}
+		OnDestroy();
+		PLAYER.energy_regen_scale = 1.0f;
 		gameObject.SetActive(false);
 	}
 	

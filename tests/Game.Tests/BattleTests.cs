@@ -208,6 +208,29 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AWeaponSwitchedAwayWhileHeldEndsItsChargeOrAim()
+	{
+		int errors = Host.Exceptions;
+		Round(new[] { "Plazma", "Ion", "Particle" });
+		Game.Do("touch " + Input + "Button_Attack press");
+		Game.RunUntil(() => PLAYER.energy_regen_scale == 0.5f, 150);
+		Game.Do("touch " + Input + "Button_Weapon_Slot_2 press", "touch " + Input + "Button_Weapon_Slot_2 release", "run 1");
+		Assert.Equal(1f, PLAYER.energy_regen_scale);
+		Assert.False(Playing("weapon_plazma_max_loop"));
+
+		Game.RunUntil(() => Playing("weapon_ion_loop"), 60);
+		Game.Do("touch " + Input + "Button_Weapon_Slot_3 press", "touch " + Input + "Button_Weapon_Slot_3 release", "run 1");
+		Assert.False(Playing("weapon_ion_loop"));
+		Game.Do("touch " + Input + "Button_Attack release");
+		Assert.Equal(errors, Host.Exceptions);
+	}
+
+	static bool Playing(string clip)
+	{
+		return Host.FindAll<AudioSource>().Any(s => s.clip != null && s.clip.name == clip && s.isPlaying);
+	}
+
+	[Fact]
 	public void AnItemInTheMagnetRadiusRaisesTheBattery()
 	{
 		int errors = Host.Exceptions;
