@@ -72,9 +72,9 @@ public class Bullet_Plazma : ISceneObject
         m_old_position = transform.position;
         m_elapsed_time = 0.0f;
 
-        // The hit list is cleared on bind, so a reused bullet can damage again; damaged_enemy_list
-        // is never cleared here and keeps its ids across binds.
+        // Both lists are cleared on bind, so a reused bullet can damage and shock again.
         m_damaged_list.Clear();
+        damaged_enemy_list.Clear();
     }
 
     void CheckHit()

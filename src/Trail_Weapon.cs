@@ -31,10 +31,11 @@ public class Trail_Weapon : MonoBehaviour {
 
 	void Awake()
 	{
-		// Two vertices per sample, one at the pivot and one at the blade tip set by length.
-		m_meshColors = new Color[maxSegmentCount * 2];
-		m_vertices = new Vector3[maxSegmentCount * 2];
-		m_uvs = new Vector2[maxSegmentCount * 2];
+		// Two vertices per curve point, one at the pivot and one at the blade tip set by length;
+		// each segment gives up to splitCount curve points.
+		m_meshColors = new Color[maxSegmentCount * splitCount * 2];
+		m_vertices = new Vector3[maxSegmentCount * splitCount * 2];
+		m_uvs = new Vector2[maxSegmentCount * splitCount * 2];
 		m_triangles = new int[maxSegmentCount * 2 * 6];
 
 		for( int i = 0; i < m_uvs.Length ; ++i )
@@ -75,6 +76,7 @@ public class Trail_Weapon : MonoBehaviour {
 	{
 		if( m_trailObj != null) {
 			GameObject.Destroy(m_trailObj);
+			Destroy(instanceMaterial);
 			m_trailObj = null;
 		}
 	}

@@ -181,6 +181,7 @@ public class Weapon_Flame : IWeapon
             m_sound = null;
         }
 
-        transform.forward = m_dummy_forward.forward;
+        if (m_dummy_forward != null)
+            transform.forward = m_dummy_forward.forward;
     }
 }
