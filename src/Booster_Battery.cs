@@ -63,7 +63,7 @@ public class Booster_Battery : IBooster
 				string content	= "+" + (int)m_tick_value;
 				
 				WorldItem_GetItem item = UI.CreateWorldItem<WorldItem_GetItem>();
-				item.BindInfo(m_owner.position, content, new Color(1.0f, 0.8f, 0.2f));
+				item.BindInfo(pos, content, new Color(1.0f, 0.8f, 0.2f));
 				
 				m_tick_value	= 0;
 			}

@@ -63,7 +63,7 @@ public class Booster_Energy : IBooster
 				string content	= "+" + (int)m_tick_value;
 				
 				WorldItem_GetItem item = UI.CreateWorldItem<WorldItem_GetItem>();
-				item.BindInfo(m_owner.position, content, new Color(0.3f, 0.3f, 1.0f));
+				item.BindInfo(pos, content, new Color(0.3f, 0.3f, 1.0f));
 				
 				m_tick_value	= 0;
 			}

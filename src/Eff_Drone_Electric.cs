@@ -57,9 +57,11 @@ public class Eff_Drone_Electric : MonoBehaviour
 		
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		m_mesh.Clear();
+		Destroy(m_mesh);
+		Destroy(gameObject.renderer.material);
 	}
 
 	int sprite_index;

@@ -87,8 +87,8 @@ public class IBooster
 		m_is_playing		= false;
 		m_elapsed_playtime	= 0;
 		// Cooldown is truncated to whole seconds before the bonus is subtracted, e.g. 10.7 with
-		// bonus 2 gives 8.
-		m_left_time			= (int)m_booster_inst.Info.cooltime - PLAYER.booster_cooltime_bonus;
+		// bonus 2 gives 8; a bonus above the cooldown leaves none.
+		m_left_time			= Mathf.Max(0, (int)m_booster_inst.Info.cooltime - PLAYER.booster_cooltime_bonus);
 		
 		OnEndPlay();
 	}

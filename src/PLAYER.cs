@@ -591,11 +591,11 @@ public static class PLAYER
 		if (!IsActive_OverPower)
 		{
 			float final_delta = delta * GetPowerBonusScale();
-			overpower_charge_ratio = Mathf.Clamp01(overpower_charge_ratio + final_delta);
-			if (overpower_charge_ratio >= 1f)
+			if (overpower_charge_ratio + final_delta >= 1f)
 			{
 				OnOverPower_Ready();
 			}
+			overpower_charge_ratio = Mathf.Clamp01(overpower_charge_ratio + final_delta);
 		}
 		else
 		{

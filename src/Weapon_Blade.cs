@@ -87,6 +87,11 @@ public class Weapon_Blade : IWeapon
     {
         gameObject.SetActive(false);
         PLAYER.magnetic_offset = 0f;
+        if (m_sound != null)
+        {
+            m_sound.Stop();
+            m_sound = null;
+        }
     }
 
     protected override void OnDestroy()

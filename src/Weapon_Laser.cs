@@ -157,7 +157,7 @@ public class Weapon_Laser : IWeapon
 				}
 				target_length -= m_laser.position.x;
 				float ratio = Mathf.Abs(target_length / base_length);
-				m_current_length = to.z * ratio;
+				m_current_length = m_weapon.Info.range * ratio;
 			}
 		}
 	}
