@@ -199,6 +199,7 @@ public class Boss_Leech : IBoss
 		}
 		else if(m_current_pattern == Pattern.OBSTACLE)
 		{
+			OnObstacleBegin();
 			PlayAnim(anim_idle);
 		}
 		else if(m_current_pattern == Pattern.SPAWN)

@@ -173,4 +173,31 @@ public class EnemyTests
 		Assert.False(boss.gameObject.activeSelf);
 		Assert.Equal(errors, Host.Exceptions);
 	}
+
+	[Fact]
+	public void TheLeechDropsItsDungAtItsLevelsTick()
+	{
+		int errors = Host.Exceptions;
+		Boss_Leech boss = null;
+		// its obstacle pattern is one of three drawn once a cycle, and only it takes the boss beyond z 40 (to 45
+		// as it starts): rounds until it comes before the battery runs out
+		for (int round = 0; round < 10 && (boss == null || boss.transform.position.z <= 40f); ++round)
+		{
+			Round(20, () => ACCOUNT.armor_level.Base = 10);	// Stage_Bowel_10: its last wave is Boss_Leech
+			Game.RunUntil(() => Live<Boss_Leech>().Count > 0, 3000);
+			boss = Live<Boss_Leech>().Single();
+			Game.RunUntil(() => boss.transform.position.z < 36f, 90);
+			Game.RunUntil(() => boss.transform.position.z > 40f || PLAY.phase != PLAY.PHASE.PLAY);
+		}
+		float begin = Time.time;
+		HashSet<int> seen = new HashSet<int>(Live<Obstacle>("Obstacle_Dung").Select(o => o.UID));
+		List<float> drops = new List<float>();
+		Game.RunUntil(() =>
+		{
+			drops.AddRange(Live<Obstacle>("Obstacle_Dung").Where(o => seen.Add(o.UID)).Select(o => Time.time - begin));
+			return Time.time - begin > 3.8f;	// the pattern lasts 4 s
+		}, 150);
+		Assert.Equal(new[] { 1.5f, 3f }, drops.Select(d => (float)Math.Round(d, 1)));	// on Normal a dung each 1.5 s
+		Assert.Equal(errors, Host.Exceptions);
+	}
 }
