@@ -363,6 +363,7 @@ public class Enemy_Ghost : Object_Enemy
 	
 		m_is_playing_throw				= false;	// 투척 애니메이션 플레이 중
 		m_is_throwed					= false;
+		m_is_idle						= true;
 		m_is_playing_link				= false;	// 연결 애니메이션 플레이 중
 	
 		m_is_active_blink				= false;	// 깜빡임

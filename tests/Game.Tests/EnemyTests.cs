@@ -7,9 +7,9 @@ using Xunit;
 /// <summary>J29, J30: enemies from the stage's emission and waves, their abilities, obstacles, buffs and the bosses.</summary>
 public class EnemyTests
 {
-	/// <summary>A Normal round of a stage for an account that holds every stage open, has played before (so no
-	/// play guide stops the round) and has a doubled battery.</summary>
-	static void Round(int stageId, Action account = null)
+	/// <summary>A round (Normal unless given) of a stage for an account that holds every stage open, has played
+	/// before (so no play guide stops the round) and has a doubled battery.</summary>
+	static void Round(int stageId, Action account = null, string difficulty = "Normal")
 	{
 		Game.NewAccount();
 		Game.OpenAllStages();
@@ -17,7 +17,7 @@ public class EnemyTests
 		ACCOUNT.battery_level.Base = 10;
 		if (account != null)
 			account();
-		Game.EnterRound(stageId);
+		Game.EnterRound(stageId, difficulty);
 	}
 
 	static List<T> Live<T>(string key = null) where T : Object_Enemy
@@ -76,6 +76,24 @@ public class EnemyTests
 		Assert.Contains(Live<Enemy_Parasite>("Enemy_14"), e => e.m_linked_list.Count == 3);
 		// each parasite holds links of its own: none is linked to itself
 		Assert.All(Live<Enemy_Parasite>(), e => Assert.DoesNotContain(e.UID, e.m_linked_list));
+		Assert.Equal(errors, Host.Exceptions);
+	}
+
+	static bool Throwing(Enemy_Ghost ghost)
+	{
+		return ghost.transform.FindChild("Model").FindChild("Model").animation.IsPlaying("shot_1");
+	}
+
+	[Fact]
+	public void AGhostShotDownMidThrowThrowsAgainWhenRebound()
+	{
+		int errors = Host.Exceptions;
+		Round(21, null, "Crazy");	// Stage_Brain_1: 5 Enemy_26 0.8 s apart, on Crazy with THROW level 3, a throw each 2.4 s
+		Game.RunUntil(() => Shot("Bullet_Ghost_"), 1200);
+		Enemy_Ghost ghost = Live<Enemy_Ghost>("Enemy_26").Single(Throwing);
+		ghost.Hit(new HitInfo { damage = 1000000f });
+		Game.RunUntil(() => Live<Enemy_Ghost>("Enemy_26").Contains(ghost), 60);	// the wave's last ghost
+		Game.RunUntil(() => Throwing(ghost), 120);
 		Assert.Equal(errors, Host.Exceptions);
 	}
 
