@@ -148,9 +148,9 @@ public class Enemy_Parasite : Object_Enemy
 	}
 
 	/// <summary>
-	/// On death, every live swarm mate leaps to a random spot around this one and has its links
-	/// cleared. An empty list stops CheckSwarm from forming a new swarm for it, so the scatter
-	/// happens once.
+	/// On death, every live swarm mate leaps to a random spot around this one and drops the link to
+	/// it. Its other links stay, so CheckSwarm forms no new swarm for it and the swarm scatters
+	/// once.
 	/// </summary>
 	private void CheckAbilityDead()
 	{
@@ -171,7 +171,7 @@ public class Enemy_Parasite : Object_Enemy
 					position.y += Random.Range(-0.25f, 0.25f);
 					enemy.Leap(position, true);
 
-					enemy.m_linked_list.Clear();
+					enemy.m_linked_list.Remove(UID);
 				}
 			}
 		}

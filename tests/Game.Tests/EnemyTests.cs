@@ -79,6 +79,27 @@ public class EnemyTests
 		Assert.Equal(errors, Host.Exceptions);
 	}
 
+	[Fact]
+	public void ASwarmMateThatFormedASwarmBeforeScattersWithoutANewSwarm()
+	{
+		int errors = Host.Exceptions;
+		Round(15);	// Stage_Bowel_5: 2 Enemy_14 2 s apart, each with SWARM level 2 (3 mates)
+		Game.RunUntil(() => Live<Enemy_Parasite>("Enemy_14").Any(e => e.m_linked_list.Count > 0), 1200);
+		Enemy_Parasite leader = Live<Enemy_Parasite>("Enemy_14").Single(e => e.m_linked_list.Count > 0);
+		Enemy_Parasite mate = Live<Enemy_Parasite>("Enemy_14").First(e => e != leader);
+		// shot down, the mate first: the next leader is the mate, and the old leader its first new mate
+		mate.Hit(new HitInfo { damage = 1000000f });
+		Player.Run(2);
+		leader.Hit(new HitInfo { damage = 1000000f });
+		Game.RunUntil(() => mate.m_linked_list.Count > 0 && leader.gameObject.activeSelf && !leader.IsDead, 120);
+		Player.Run(2);	// the new mates join the scene's objects
+		HashSet<int> swarm = new HashSet<int>(Live<Enemy_Parasite>("Enemy_14").Select(e => e.UID));
+		mate.Hit(new HitInfo { damage = 1000000f });
+		Player.Run(30);
+		Assert.All(Live<Enemy_Parasite>("Enemy_14"), e => Assert.Contains(e.UID, swarm));
+		Assert.Equal(errors, Host.Exceptions);
+	}
+
 	static bool Throwing(Enemy_Ghost ghost)
 	{
 		return ghost.transform.FindChild("Model").FindChild("Model").animation.IsPlaying("shot_1");
