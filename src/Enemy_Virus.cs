@@ -161,6 +161,11 @@ public class Enemy_Virus : Object_Enemy
 		m_is_clone_ready = false;
 		m_elapsed_clone_readytime = 0.0f;
 		m_clone_leftcooltime = 0.0f;
+		if( m_clone_effect != null )
+		{
+			GameObject.Destroy(m_clone_effect);
+			m_clone_effect = null;
+		}
 
 		m_is_cloned_ondamage = false;
 	}
@@ -184,7 +189,7 @@ public class Enemy_Virus : Object_Enemy
 				}
 			}
 
-			if( GetAbility(ABILITY.JUMP) > 0 )
+			if( GetAbility(ABILITY.JUMP) > 0 && !m_is_dashed )
 			{
 				JumpBegin();
 			}
