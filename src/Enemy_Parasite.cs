@@ -22,6 +22,7 @@ public class Enemy_Parasite : Object_Enemy
 	private INFO.EnemyAbilityProperty m_ability_swarm;
 	private INFO.EnemyAbilityProperty m_ability_rotationz;
 	private float m_elapsed_spit_time;
+	private float m_elapsed_multispit_time;
 	private float m_elapsed_spawn_time;
 	private float m_elapsed_bindwall;
 	private float m_elapsed_rotationz;
@@ -118,6 +119,7 @@ public class Enemy_Parasite : Object_Enemy
 		m_ability_rotationz = GetAbilityProperty(ABILITY.ROTATIONZ);
 
 		m_elapsed_spit_time = 0.0f;
+		m_elapsed_multispit_time = 0.0f;
 		m_elapsed_spawn_time = 0.0f;
 		m_elapsed_bindwall = 0.0f;
 		m_elapsed_rotationz = 0.0f;
@@ -223,8 +225,6 @@ public class Enemy_Parasite : Object_Enemy
 				direction.Normalize();
 			}
 
-			// The spit timer is shared with CheckSpitMultiple, so a parasite that has both
-			// abilities advances it twice per frame.
 			m_elapsed_spit_time += deltaTime;
 			if( m_elapsed_spit_time >= ready_time )
 			{
@@ -264,10 +264,10 @@ public class Enemy_Parasite : Object_Enemy
 			float speed_scale = Mathf.Max(0.1f, 1.0f - m_multispit_count*0.15f);
 			ready_time *= speed_scale;
 
-			m_elapsed_spit_time += deltaTime;
-			if( m_elapsed_spit_time >= ready_time )
+			m_elapsed_multispit_time += deltaTime;
+			if( m_elapsed_multispit_time >= ready_time )
 			{
-				m_elapsed_spit_time = 0.0f;
+				m_elapsed_multispit_time = 0.0f;
 
 				m_multispit_count += 1;
 				if( m_multispit_count > m_multispit_chain )

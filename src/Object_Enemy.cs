@@ -435,13 +435,13 @@ public class Object_Enemy : ISceneObject
 		if ( hit_info != null && hit_info.weapon != null ) {
 			eff_key = hit_info.weapon.Info.hit_eff;
 			sound = hit_info.weapon.Info.hit_sound;
-			SOUND.PlaySound( "Sound/Effect/Play/Crash/" + sound, 0.5f * GetSoundVolume() );
 
 			if ( PLAYER.IsActive_OverPower ) {
 				eff_key = "Eff_Enemy_hit_2";
 			}
 			
 		}
+		SOUND.PlaySound( "Sound/Effect/Play/Crash/" + sound, 0.5f * GetSoundVolume() );
 
 		Effect effect = EFF.PlayEffect( "Particle/Crash/" + eff_key, pos, Quaternion.identity, 3f );
 
