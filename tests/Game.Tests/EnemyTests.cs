@@ -228,6 +228,7 @@ public class EnemyTests
 			Game.RunUntil(() => boss.transform.position.z < 36f, 90);
 			Game.RunUntil(() => boss.transform.position.z > 40f || PLAY.phase != PLAY.PHASE.PLAY);
 		}
+		PLAYER.DeltaBattery(PLAYER.battery_max);	// full, so that the round outlasts the pattern
 		float begin = Time.time;
 		HashSet<int> seen = new HashSet<int>(Live<Obstacle>("Obstacle_Dung").Select(o => o.UID));
 		List<float> drops = new List<float>();
