@@ -176,8 +176,10 @@ public class EnemyTests
 		int errors = Host.Exceptions;
 		Round(1);	// Stage_Vessel_1 drains no battery on Normal; Enemy_1: damage 10, life 1
 		float battery = PLAYER.battery;
-		SteerUntil<Enemy_Virus>("Enemy_1", () => PLAYER.battery < battery, 1200);
-		Assert.Equal(battery - 10, PLAYER.battery);
+		List<Enemy_Virus> live = null;
+		SteerUntil<Enemy_Virus>("Enemy_1", () => PLAYER.battery < battery, 1200, () => live = Live<Enemy_Virus>("Enemy_1"));
+		// each enemy that touched (two may in one frame) died of it and cost its damage
+		Assert.Equal(battery - 10 * live.Count(e => e.IsDead), PLAYER.battery);
 		Assert.Equal(0, PLAY.Mistakes.Value);
 
 		Game.Do("touch Button_Attack press");
