@@ -33,18 +33,18 @@ static class STRING
         
         // The first append only measures the digit count; the text is then rebuilt from the lowest
         // digit, with a comma before every third one.
-        int backup_length = Builder.Length;
+        int digit_count = Builder.Length;
         Builder.Length = 0;
-        int backup_index = 0;
+        int digit_index = 0;
         while(true){
-            if(backup_index >= backup_length) break;
-            int quotient = (int)(num % 10);
-            num = (int)(num / 10);
-            if( ((backup_index % 3) == 0 && backup_index > 0) ){
+            if(digit_index >= digit_count) break;
+            int digit = num % 10;
+            num = num / 10;
+            if( ((digit_index % 3) == 0 && digit_index > 0) ){
                 Builder.Insert(0, ",");   // for comma
             }
-            Builder.Insert(0, quotient);
-            ++backup_index;
+            Builder.Insert(0, digit);
+            ++digit_index;
         }
 
         if(number < 0) Builder.Insert(0, "-");
