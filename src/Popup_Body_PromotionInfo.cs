@@ -99,7 +99,7 @@ public class Popup_Body_PromotionInfo : IPanel
 
         // A special key missing from the word table shows the NONE text instead of failing the
         // lookup.
-        if (TEXT.Word.IsConstain(PLAYER.body_info.special_key_1))
+        if (TEXT.Word.IsContain(PLAYER.body_info.special_key_1))
             m_label_body_special_current.text = TEXT.Word[PLAYER.body_info.special_key_1];
         else
             m_label_body_special_current.text = TEXT.Word["NONE"];
@@ -118,7 +118,7 @@ public class Popup_Body_PromotionInfo : IPanel
 
             m_label_body_stat_next.text = status_format_next;
 
-            if (TEXT.Word.IsConstain(next_body_info.special_key_1))
+            if (TEXT.Word.IsContain(next_body_info.special_key_1))
                 m_label_body_special_next.text = TEXT.Word[next_body_info.special_key_1];
             else
                 m_label_body_special_next.text = TEXT.Word["NONE"];

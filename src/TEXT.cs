@@ -25,7 +25,7 @@ public static class TEXT
 			}
 		}
 
-		public bool IsConstain(string key)
+		public bool IsContain(string key)
 		{
 			return !string.IsNullOrEmpty(key) && m_texts.ContainsKey(key);
 		}

@@ -172,7 +172,7 @@ namespace INFO
             {
                 // The second value text is optional. Without the entry this returns an empty
                 // string instead of doing a lookup that may fail.
-                if (TEXT.Drone.IsConstain(key + "_value_2"))
+                if (TEXT.Drone.IsContain(key + "_value_2"))
                 {
                     return TEXT.Drone[key + "_value_2"];
                 }
