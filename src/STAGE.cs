@@ -423,7 +423,7 @@ public static class STAGE
 			
 			// A wave activates once the travelled distance reaches its position and is updated
 			// every frame afterwards.
-			if(stage_wave.is_actived == false && m_progress_position >= stage_wave.Position)
+			if(stage_wave.is_activated == false && m_progress_position >= stage_wave.Position)
 				stage_wave.OnActive();
 			
 			stage_wave.OnProgress(deltaTime);

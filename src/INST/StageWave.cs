@@ -14,7 +14,7 @@ namespace INST
 		/// <summary>
 		/// Set by OnActive; STAGE activates a wave only once.
 		/// </summary>
-		public bool is_actived;
+		public bool is_activated;
 
 		int m_spawned_count;
 		float m_elapsed_time;
@@ -30,14 +30,14 @@ namespace INST
 		public void Init(INFO.WaveInfo info)
 		{
 			m_info = info;
-			is_actived = false;
+			is_activated = false;
 			m_spawned_count = 0;
 			m_elapsed_time = 0f;
 		}
 
 		public void OnActive()
 		{
-			is_actived = true;
+			is_activated = true;
 			m_elapsed_time = 0f;
 
 			Spawn();
@@ -49,7 +49,7 @@ namespace INST
 		/// </summary>
 		public void OnProgress(float deltaTime)
 		{
-			if (!is_actived)
+			if (!is_activated)
 			{
 				return;
 			}
