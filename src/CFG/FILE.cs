@@ -99,7 +99,7 @@ namespace CFG
 
 		public static float moveKeyScale = 1f;
 		public static float actionKeyScale = 1f;
-		public static float actionSensetivity = 0.3f;
+		public static float actionSensitivity = 0.3f;
 		public static float doubleTouchTime = 0.3f;
 	}
 
@@ -132,11 +132,11 @@ namespace CFG
 		public static void LoadConfig()
 		{
 			// A missing file leaves every setting at its default value.
-			Node[] rootNode = TABLE.LOAD.LoadXmlTablesFromFile(path, string.Empty);
+			Node[] nodes = TABLE.LOAD.LoadXmlTablesFromFile(path, string.Empty);
 			
-			if( rootNode != null) {
-				for( int i = 0 ; i < rootNode.Length ; i ++) {
-					Node node = rootNode[i];
+			if( nodes != null) {
+				for( int i = 0 ; i < nodes.Length ; i ++) {
+					Node node = nodes[i];
 					if( node.Name == "Config") {
 
 						// Each attribute is optional; an absent one keeps the current value, so
