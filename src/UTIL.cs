@@ -53,12 +53,12 @@ public static class UTIL
 			    System.Globalization.RegionInfo region = new System.Globalization.RegionInfo(culture.LCID);
 			    if(region != null)
 			    {
-			      string str = region.ISOCurrencySymbol;
-			      string code = culture.NumberFormat.CurrencySymbol;
-				  if (str == "JPY") {
-					code = "￥";
+			      string currency_code = region.ISOCurrencySymbol;
+			      string symbol = culture.NumberFormat.CurrencySymbol;
+				  if (currency_code == "JPY") {
+					symbol = "￥";
 				  }
-    			  map.Add(str, code);
+    			  map.Add(currency_code, symbol);
 			    }
 			  }
 			  catch{}
