@@ -57,7 +57,7 @@ public static class ACCOUNT
         {
             // Cost grows by 400 per body level bought. With Total_Level 0 it is 500, and with
             // levels 2, 1, 0, 3 (total 6) it is 500 + 2400 = 2900.
-            return 500 + 400 * ACCOUNT.Total_Level;
+            return DEF.EQUIP.Body_Upgrade_Cost_Base + DEF.EQUIP.Body_Upgrade_Cost_Step * ACCOUNT.Total_Level;
         }
     }
 

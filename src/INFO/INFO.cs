@@ -45,7 +45,7 @@ namespace INFO
         /// Holds at most 10 levels; GetProperty maps level 1 to index 0.
         /// </summary>
         public WeaponProperty[] properties = new WeaponProperty[10];
-        public WeaponAddon[] addons = new WeaponAddon[2];
+        public WeaponAddon[] addons = new WeaponAddon[DEF.EQUIP.MaxAddon];
 
         public string caption
         {

@@ -18,7 +18,7 @@ namespace INST
 		/// <summary>
 		/// One slot per add-on of Info.addons; 1 means bought.
 		/// </summary>
-		public int[] addons = new int[2];
+		public int[] addons = new int[DEF.EQUIP.MaxAddon];
 
 		/// <summary>
 		/// Plazma charge of the last shot (0.15 to 1), written by Weapon_Plazma before the bullet
