@@ -29,8 +29,7 @@ static class MATH
 	/// </summary>
 	public static float GetSlerpRatio(float ratio)
 	{
-		float value = (1.0f - Mathf.Cos(ratio * Mathf.PI)) * 0.5f;
-		return value;
+		return (1.0f - Mathf.Cos(ratio * Mathf.PI)) * 0.5f;
 	}
 	
 	/// <summary>

@@ -24,8 +24,7 @@ public static class OBJ
 	{
 		Object obj = Resources.Load (path);
 		if (obj != null) {
-			GameObject go = GameObject.Instantiate (obj, pos, rot) as GameObject;			
-			return go;		
+			return GameObject.Instantiate (obj, pos, rot) as GameObject;
 		}
 		return null;
 	}

@@ -36,12 +36,9 @@ public static class PERF
 				
 				// Truncates fps to one decimal place, for example 59.87 becomes 59.8. Min and max
 				// are stored as whole milliseconds.
-				int temp = (int)(fps * 10);
-				fps = temp * 0.1f;
-				int temp2 = (int)(minElapsedTime * 1000);
-				minElapsedTime = temp2;
-				int temp3 = (int)(maxElapsedTime * 1000);
-				maxElapsedTime = temp3;
+				fps = (int)(fps * 10) * 0.1f;
+				minElapsedTime = (int)(minElapsedTime * 1000);
+				maxElapsedTime = (int)(maxElapsedTime * 1000);
 				
 				frameCount = 0;
 				elapsedTime = 0;

@@ -17,12 +17,12 @@ public class ValueSet
         // Each value is kept as two parts weighted by this key and only their sum is ever
         // returned, e.g. 100 with key 0.25 is stored as 25 and 75. Float rounding can leave the
         // sum slightly off the value set.
-        randomkey = (float)UnityEngine.Random.Range(-1f, 1f);
+        randomkey = UnityEngine.Random.Range(-1f, 1f);
     }
 
     public ValueSet(float baseValue, float offsetValue = 0, float scaleValue = 1)
     {
-        randomkey = (float)UnityEngine.Random.Range(-1f, 1f);
+        randomkey = UnityEngine.Random.Range(-1f, 1f);
         Base = baseValue;
         Offset = offsetValue;
         Scale = scaleValue;
