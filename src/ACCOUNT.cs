@@ -519,7 +519,7 @@ public static class ACCOUNT
                     UI.Wait();
 
                     // Unlike the save handler, this one is added on every restore and never
-                    // removed in the code shown.
+                    // removed.
                     GooglePlaySavedGamesManager.ActionAvailableGameSavesLoaded += ActionAvailableGameSavesLoaded;
                     GooglePlaySavedGamesManager.instance.LoadAvailableSavedGames();
                 }
