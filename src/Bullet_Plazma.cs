@@ -14,7 +14,7 @@ public class Bullet_Plazma : ISceneObject
     ParticleSystem m_particle_sphere;
     ParticleSystem m_particle_light;
     Trail m_trail;
-    ParticleSystem m_particel_shock;
+    ParticleSystem m_particle_shock;
     bool m_is_shock;
 
     float m_size_sphere = 1f;
@@ -33,12 +33,12 @@ public class Bullet_Plazma : ISceneObject
         m_particle_sphere = transform.FindChild("Sphere").GetComponent<ParticleSystem>();
         m_particle_light = transform.FindChild("Particle_Light").GetComponent<ParticleSystem>();
         m_trail = transform.FindChild("Trail").GetComponent<Trail>();
-        m_particel_shock = transform.FindChild("Particle_Shock").GetComponent<ParticleSystem>();
+        m_particle_shock = transform.FindChild("Particle_Shock").GetComponent<ParticleSystem>();
 
         m_size_sphere = m_particle_sphere.startSize;
         m_size_light = m_particle_light.startSize;
         m_trail_width = m_trail.defaultWidth;
-        m_size_shock = m_particel_shock.startSize;
+        m_size_shock = m_particle_shock.startSize;
 
         // The weapon is read again from the current weapon, so the ratio used for scaling belongs
         // to the weapon firing right now.
@@ -49,7 +49,7 @@ public class Bullet_Plazma : ISceneObject
         m_particle_sphere.startSize = m_size_sphere * ratio;
         m_particle_light.startSize = m_size_light * ratio;
         m_trail.defaultWidth = m_trail_width * ratio;
-        m_particel_shock.startSize = m_size_shock*ratio;
+        m_particle_shock.startSize = m_size_shock*ratio;
 
         // The hit radius scales with the same ratio as the visuals, so a bigger shot hits a wider
         // area.
@@ -58,7 +58,7 @@ public class Bullet_Plazma : ISceneObject
         // The shock addon sits at addon index 1, and its arg_1 is passed to AddBuff when an enemy
         // is shocked.
         m_is_shock = m_weapon.GetAddonState(1) == INFO.ADDON_STATE.HAVE;
-        m_particel_shock.gameObject.SetActive(m_is_shock);
+        m_particle_shock.gameObject.SetActive(m_is_shock);
     }
 
     protected override void OnDestroy()

@@ -38,7 +38,7 @@ public static class EFF
 		while (idx < effects.Count) {
 			effects [idx].Process (deltaTime);
 
-			if (!effects [idx].IsAlived) {
+			if (!effects [idx].IsAlive) {
 				effects [idx].Destroy ();
 				effects.RemoveAt (idx);
 			} else
@@ -52,7 +52,7 @@ public static class EFF
 		while (idx < emitters.Count) {
 			emitters [idx].Process (deltaTime);
 			
-			if (!emitters [idx].IsAlived) {
+			if (!emitters [idx].IsAlive) {
 				emitters [idx].Destroy ();
 				emitters.RemoveAt (idx);
 			} else

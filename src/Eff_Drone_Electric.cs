@@ -92,7 +92,7 @@ public class Eff_Drone_Electric : MonoBehaviour
 		BindMesh();
 	}
 
-	public bool IsAlived
+	public bool IsAlive
 	{
 		// The owning drone polls this and destroys the object once false.
 		get { return m_elapsed_time < m_duration; }

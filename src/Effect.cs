@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Controller on each particle effect prefab; it drives the ParticleSystems on it and under it.
-/// EFF plays it, ticks it with Process and destroys it once IsAlived turns false: with a duration
+/// EFF plays it, ticks it with Process and destroys it once IsAlive turns false: with a duration
 /// (SetDuration above 0) when that time has run out, without one when its particles are done
 /// (looping ones never are; an effect with no particles at all lasts until it is stopped).
 /// Stop(false) stops the emission and lets the particles already out live on, Stop(true) ends the
@@ -103,7 +103,7 @@ public class Effect : MonoBehaviour
 		}
 	}
 
-	public bool IsAlived
+	public bool IsAlive
 	{
 		get
 		{

@@ -13,7 +13,7 @@ public class Emitter : MonoBehaviour
 	{
 	}
 
-	public bool IsAlived
+	public bool IsAlive
 	{
 		get
 		{

@@ -18,7 +18,7 @@ public class IBooster
 	/// Divides by the bonus-reduced cooldown; a bonus equal to the cooldown makes the divisor zero.
 	/// </summary>
 	public float					LeftTimeRatio			{ get { return m_left_time / (m_booster_inst.Info.cooltime - PLAYER.booster_cooltime_bonus); } }
-	public bool						IsAvaiable				{ get { return LeftTime == 0; } }
+	public bool						IsAvailable				{ get { return LeftTime == 0; } }
 	
 	public float					ProgressTime			{ get { return m_elapsed_playtime; } }
 	public float					Duration				{ get { return m_duration; } }
@@ -40,7 +40,7 @@ public class IBooster
 	
 	public void Play()
 	{
-		if(!m_is_playing && IsAvaiable)
+		if(!m_is_playing && IsAvailable)
 		{
 			// begin playing
 			m_is_playing				= true;
@@ -71,7 +71,7 @@ public class IBooster
 	{
 		if(m_left_time > 0)
 		{
-			// Clamped to zero so the exact equality check below and IsAvaiable see zero.
+			// Clamped to zero so the exact equality check below and IsAvailable see zero.
 			m_left_time						= Mathf.Max(0, m_left_time - delta);
 			
 			if(m_left_time == 0)			Activate();

@@ -361,9 +361,9 @@ public class Object_Breaker : ISceneObject
         if (m_side_accel == 0.0f)
         {
             if (m_side_speed > 0.0f)
-                m_side_speed = Mathf.Max(0.0f, m_side_speed - deltaTime * PLAYER.side_break);
+                m_side_speed = Mathf.Max(0.0f, m_side_speed - deltaTime * PLAYER.side_brake);
             else if (m_side_speed < 0.0f)
-                m_side_speed = Mathf.Min(0.0f, m_side_speed + deltaTime * PLAYER.side_break);
+                m_side_speed = Mathf.Min(0.0f, m_side_speed + deltaTime * PLAYER.side_brake);
         }
         else
         {

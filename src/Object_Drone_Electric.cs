@@ -14,7 +14,7 @@ public class Object_Drone_Electric : Object_Drone
 
 		if( m_effect != null )
 		{
-			if( m_effect.IsAlived == false )
+			if( m_effect.IsAlive == false )
 			{
 				Destroy( m_effect.gameObject );
 				m_effect = null;

@@ -26,7 +26,7 @@ public static class PLAYER
 	public static float speed_scale;
 
 	public static float side_accel;
-	public static float side_break;
+	public static float side_brake;
 	public static float side_speed_max;
 
 	public static float battery;
@@ -341,7 +341,7 @@ public static class PLAYER
         speed_scale = 1f;
 
         side_accel = 50f;
-        side_break = 40f;
+        side_brake = 40f;
         side_speed_max = 4f;
     }
 

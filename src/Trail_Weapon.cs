@@ -24,7 +24,7 @@ public class Trail_Weapon : MonoBehaviour {
 
 	bool		m_enable;
 	float 		m_segmentAddTick = 0.016f;
-	float		m_elaspedTickTime;
+	float		m_elapsedTickTime;
 	Spline		m_splineBase	= new Spline();
 	Spline		m_splineEnd		= new Spline();
 	static int	maxSegmentCount = 200;
@@ -109,12 +109,12 @@ public class Trail_Weapon : MonoBehaviour {
 
 		// Segments are added on a fixed tick, not every frame; the remainder carries over, e.g.
 		// 0.020 elapsed with a 0.016 tick keeps 0.004.
-		m_elaspedTickTime += Time.deltaTime;
+		m_elapsedTickTime += Time.deltaTime;
 
-		if( m_elaspedTickTime < m_segmentAddTick)
+		if( m_elapsedTickTime < m_segmentAddTick)
 			return;
 		else
-			m_elaspedTickTime = m_elaspedTickTime % m_segmentAddTick;
+			m_elapsedTickTime = m_elapsedTickTime % m_segmentAddTick;
 
 		// The first sample is pushed twice so the spline has a second control point from the first
 		// tick.

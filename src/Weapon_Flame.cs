@@ -63,7 +63,7 @@ public class Weapon_Flame : IWeapon
     {
         if (gameObject.activeSelf)
         {
-            if (m_particle != null && m_particle.IsAlived)
+            if (m_particle != null && m_particle.IsAlive)
             {
                 // Adding raw delta time means the flame reaches full range after one second of
                 // continuous firing.

@@ -86,7 +86,7 @@ public class DataTests
 		Game.RunUntil(() => Host.FindAll<Effect>().Any(e => e.name.StartsWith("Eff_Enemy_hit_1")));
 		Effect hit = Host.FindAll<Effect>().First(e => e.name.StartsWith("Eff_Enemy_hit_1"));
 		Player.Run(85);
-		Assert.True(hit != null && hit.IsAlived);
+		Assert.True(hit != null && hit.IsAlive);
 		Player.Run(6);
 		Assert.True(hit == null);
 		Game.Do("touch Button_Attack release");
