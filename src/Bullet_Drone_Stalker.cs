@@ -115,12 +115,12 @@ public class Bullet_Drone_Stalker : ISceneObject
 
         Vector3 position = pos + next_off;
 
-        float dist2 = next_off.magnitude;
+        float step_length = next_off.magnitude;
 
         next_off.Normalize();
 
         // It hits when the target is within this frame's step, so it cannot pass through it.
-        if (dist <= dist2)
+        if (dist <= step_length)
         {
             HitInfo hit = new HitInfo();
             hit.is_hit = true;

@@ -23,7 +23,7 @@ public class Bullet_Plazma : ISceneObject
     float m_trail_width = 1f;
 
     List<int> m_damaged_list = new List<int>();
-    List<int> damaged_enemy_list = new List<int>();
+    List<int> m_shocked_list = new List<int>();
 
     protected override void OnCreate()
     {
@@ -74,14 +74,14 @@ public class Bullet_Plazma : ISceneObject
 
         // Both lists are cleared on bind, so a reused bullet can damage and shock again.
         m_damaged_list.Clear();
-        damaged_enemy_list.Clear();
+        m_shocked_list.Clear();
     }
 
     void CheckHit()
     {
         // The cylinder runs from the last checked position to the current one, so a fast bullet
         // cannot pass through an enemy between frames.
-        HitInfo hi = SCENE.CheckHit_Cylinder(m_weapon, transform.position, m_old_position, m_radius, true, m_damaged_list);
+        HitInfo hit = SCENE.CheckHit_Cylinder(m_weapon, transform.position, m_old_position, m_radius, true, m_damaged_list);
         m_old_position = transform.position;
 
         if (m_is_shock)
@@ -91,9 +91,9 @@ public class Bullet_Plazma : ISceneObject
                 int id = m_damaged_list[i];
                 // Each enemy id gets the shock buff only once, however many frames it stays in the
                 // hit list.
-                if (!damaged_enemy_list.Contains(id))
+                if (!m_shocked_list.Contains(id))
                 {
-                    damaged_enemy_list.Add(id);
+                    m_shocked_list.Add(id);
                     Object_Enemy enemy = SCENE.GetEnemy(id);
 
                     if(enemy!=null)
@@ -104,7 +104,7 @@ public class Bullet_Plazma : ISceneObject
             }
         }
         
-        if (hi.is_hit)
+        if (hit.is_hit)
         {
             // A pierce value of exactly zero destroys the bullet on its first hit; any other value
             // lets it fly on.
@@ -127,17 +127,17 @@ public class Bullet_Plazma : ISceneObject
         }
         else
         {
-            float TUNNEL_SIZE = DEF.ENV.tunnel_radius_collide;
+            float tunnel_radius = DEF.ENV.tunnel_radius_collide;
             Vector3 old_position = transform.position;
             // The world scrolls toward the player, so the bullet is first moved back by the
             // player's speed for this frame before its own motion is added.
             old_position.z -= PLAYER.speed * deltaTime;
 
-            Vector3 speed = m_speed * m_direction * deltaTime;
-            Vector3 new_position = old_position + speed;
+            Vector3 step = m_speed * m_direction * deltaTime;
+            Vector3 new_position = old_position + step;
             // Leaving the tunnel's collision radius on x counts as hitting the wall; the bullet is
             // not moved and no hit check is made.
-            if (new_position.x<-TUNNEL_SIZE || new_position.x>TUNNEL_SIZE)
+            if (new_position.x<-tunnel_radius || new_position.x>tunnel_radius)
             {
                 m_isDead = true;
 

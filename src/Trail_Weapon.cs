@@ -183,11 +183,11 @@ public class Trail_Weapon : MonoBehaviour {
 
 			// U runs from 0 toward just under 1 along the trail, e.g. with 4 points the values are
 			// 0, 0.25, 0.5, 0.75.
-			float uv_v = ((float)i) / curvedCount;
+			float uv_u = ((float)i) / curvedCount;
 
-			m_uvs[vertex_index + 0].x = uv_v;
+			m_uvs[vertex_index + 0].x = uv_u;
 			m_uvs[vertex_index + 0].y = 0f;
-			m_uvs[vertex_index + 1].x = uv_v;
+			m_uvs[vertex_index + 1].x = uv_u;
 			m_uvs[vertex_index + 1].y = 1f;
 
 			if( i == curvedCount - 1)

@@ -9,7 +9,7 @@ public class Weapon_Flame : IWeapon
 {
     Effect m_particle = null;
     ParticleSystem m_flame = null;
-    List<int> hitted_list = new List<int>();
+    List<int> m_hit_list = new List<int>();
 
     float m_flame_speed = 1f;
 
@@ -104,14 +104,14 @@ public class Weapon_Flame : IWeapon
 
         // The list is cleared before each check, so the oil buff is only applied to enemies hit on
         // this tick.
-        hitted_list.Clear();
-        SCENE.CheckHit_Cylinder(m_weapon, m_dummy_shot.position, end, m_weapon.Info.width, false, hitted_list);
+        m_hit_list.Clear();
+        SCENE.CheckHit_Cylinder(m_weapon, m_dummy_shot.position, end, m_weapon.Info.width, false, m_hit_list);
 
         if(m_is_oil)
         {
-            for(int i=0; i< hitted_list.Count; i++)
+            for(int i=0; i< m_hit_list.Count; i++)
             {
-                Object_Enemy enemy = SCENE.GetEnemy(hitted_list[i]);
+                Object_Enemy enemy = SCENE.GetEnemy(m_hit_list[i]);
                 if(enemy!=null)
                 {
                     // Burning is added with a fixed 3, and does not read an addon argument.

@@ -136,17 +136,17 @@ public class Weapon_Ion : IWeapon
         {
             m_aim_ratio_old = m_aim_ratio;
 
-            float temp = m_aim_ratio * m_zoom_maxratio;
-            m_aimpoint.localScale = Vector3.one * (1f - 0.3f*temp);
+            float zoom_ratio = m_aim_ratio * m_zoom_maxratio;
+            m_aimpoint.localScale = Vector3.one * (1f - 0.3f*zoom_ratio);
 
             // The guides sit 0.8 apart at no aim and 0.3 apart at full aim when the zoom max is 1.
-            float pos = (1f- temp) * m_random_range + 0.3f;
+            float pos = (1f- zoom_ratio) * m_random_range + 0.3f;
             m_aimpoint_top.localPosition = new Vector3(0f, pos, 0f);
             m_aimpoint_bottom.localPosition = new Vector3(0f, -pos, 0f);
             m_aimpoint_left.localPosition = new Vector3(-pos, 0f, 0f);
             m_aimpoint_right.localPosition = new Vector3(pos, 0f, 0f);
 
-            CameraController.Instance.SetZoomFocus(m_direction, temp, m_zoom_fov);
+            CameraController.Instance.SetZoomFocus(m_direction, zoom_ratio, m_zoom_fov);
         }
 
         m_is_zoom_in = false;
@@ -216,11 +216,11 @@ public class Weapon_Ion : IWeapon
 
         // The hit ray starts just above the camera and goes to the aim point, so it follows what
         // the player sees.
-        Vector3 fire_dir = CameraController.Instance.transform.position;
-        fire_dir.y += 0.4f;
-        Vector3 look_target = target - fire_dir;
-        look_target.Normalize();
-        CheckHit(fire_dir, look_target);
+        Vector3 ray_origin = CameraController.Instance.transform.position;
+        ray_origin.y += 0.4f;
+        Vector3 ray_dir = target - ray_origin;
+        ray_dir.Normalize();
+        CheckHit(ray_origin, ray_dir);
 
         string eff = "Particle/Weapon/Eff_Ion_Shot";
 
