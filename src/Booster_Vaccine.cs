@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Booster_Vaccine : IBooster
 {
-	string				path			= "Bullet_Booster_Vaccine";
+	string				m_path			= "Bullet_Booster_Vaccine";
 	Vector3				m_pos			= new Vector3(0, 0, -10.0f);
 	Vector3				m_direction		= Vector3.forward;
 	float				m_speed			= 50.0f;
@@ -17,7 +17,7 @@ public class Booster_Vaccine : IBooster
 	
 	protected override void OnBeginPlay()
 	{
-		SCENE.ShotBullet( ISceneObject.TYPE.BULLET_BOOSTER_VACCINE, path, m_pos, m_direction, m_speed );
+		SCENE.ShotBullet( ISceneObject.TYPE.BULLET_BOOSTER_VACCINE, m_path, m_pos, m_direction, m_speed );
 		
 		// Deactivation happens straight after the shot, which starts the cooldown before the
 		// sounds play.

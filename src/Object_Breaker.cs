@@ -375,7 +375,7 @@ public class Object_Breaker : ISceneObject
         float currx = transform.position.x;
         float tunnel_radius = DEF.ENV.tunnel_radius;
 
-        float c = 0.75f; // slide 를 통한 충돌 반사 감
+        float rebound = 0.75f; // slide 를 통한 충돌 반사 감
 
         float newx = currx + m_side_speed * deltaTime;
 
@@ -387,7 +387,7 @@ public class Object_Breaker : ISceneObject
             {
                 float outside = newx + tunnel_radius;
                 newx = -tunnel_radius - outside;
-                m_side_speed *= -c;
+                m_side_speed *= -rebound;
             }
         }
         else if (m_side_speed > 0.0f)
@@ -396,7 +396,7 @@ public class Object_Breaker : ISceneObject
             {
                 float outside = newx - tunnel_radius;
                 newx = tunnel_radius - outside;
-                m_side_speed *= -c;
+                m_side_speed *= -rebound;
             }
         }
 

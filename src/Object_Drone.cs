@@ -10,8 +10,8 @@ public class Object_Drone : ISceneObject
 
 	float m_angle_speed = 160.0f;
 
-	protected float m_freq_x = 0.7f;
-	protected float m_freq_y = 0.4f;
+	protected float m_radius_x = 0.7f;
+	protected float m_radius_y = 0.4f;
 	protected float m_offset_z = -0.5f;
 
 	protected int m_index;
@@ -57,8 +57,8 @@ public class Object_Drone : ISceneObject
 
 
 		// An ellipse 0.7 wide and 0.4 high around the player.
-		float x_pos = Mathf.Sin( t ) * m_freq_x;
-		float y_pos = Mathf.Cos( t ) * m_freq_y;
+		float x_pos = Mathf.Sin( t ) * m_radius_x;
+		float y_pos = Mathf.Cos( t ) * m_radius_y;
 
 		Vector3 position = Vector3.zero;
 		position.x += x_pos;

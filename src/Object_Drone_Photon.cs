@@ -24,8 +24,8 @@ public class Object_Drone_Photon : Object_Drone
 		// t=0.5 and back to 1.0. So the spin is 1080 deg/s at each end and about 389 deg/s
 		// mid-cycle.
 		float range = Mathf.Sin((t + 0.25f) * 2 * Mathf.PI) * (1.0f - c_shot_condition) + c_shot_condition;
-		float s = 1080.0f * Mathf.Pow(range, 2);
-		m_guider.transform.Rotate(Vector3.up, deltaTime * s);
+		float spin_speed = 1080.0f * Mathf.Pow(range, 2);
+		m_guider.transform.Rotate(Vector3.up, deltaTime * spin_speed);
 		
 		if (!MANAGER.IsLobby)
 		{
