@@ -159,8 +159,7 @@ public static class EFF
 	public static Effect CreateEffect (string effectPath)
 	{
 		if (effectPath.Length > 0 && effectPath != string.Empty) {
-			string path = effectPath;
-			GameObject go = OBJ.CreateObject (path);
+			GameObject go = OBJ.CreateObject (effectPath);
 			if (go)
 				return go.GetComponent<Effect> ();
 		}
@@ -170,8 +169,7 @@ public static class EFF
 	public static Effect CreateEffect (string effectPath, Vector3 position)
 	{
 		if (effectPath.Length > 0 && effectPath != string.Empty) {
-			string path = effectPath;
-			GameObject go = OBJ.CreateObject (path, position, Quaternion.identity);
+			GameObject go = OBJ.CreateObject (effectPath, position, Quaternion.identity);
 			if (go)
 				return go.GetComponent<Effect> ();
 		}

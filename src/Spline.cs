@@ -66,7 +66,7 @@ class Spline
             // samples 0.25, 0.5, 0.75 and 1.0.
             for (int i1 = 1; i1 <= step; ++i1) // step/ 4.이면 25%, 50%, 75%, 100%를 위치 계산   // step = 근사점의 갯수
             {
-                t = (float)i1 / (float)step;
+                t = (float)i1 / step;
                 t2 = t * t;
                 t3 = t2 * t;
                 v.x = CalcSpline(t, t2, t3, controldata[i0+0].x, controldata[i0+1].x, controldata[i0+2].x, controldata[i0+3].x);
