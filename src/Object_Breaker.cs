@@ -498,7 +498,7 @@ public class Object_Breaker : ISceneObject
     {
         // Base regen is 4 per second, or the charging-mode rate while recharging. Overpower
         // multiplies it, then the flat bonus is added, and the result is capped at energy_max.
-        float dv = 4.0f * PLAYER.energy_regen_scale;
+        float dv = DEF.BALANCE.energy_regen * PLAYER.energy_regen_scale;
         if (PLAYER.IsRecharging_Energy == true)
         {
             dv = PLAYER.energy_regen_chargingmode * PLAYER.energy_regen_scale;

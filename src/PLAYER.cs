@@ -16,9 +16,9 @@ public static class PLAYER
 
 	public static int current_weapon_index = 0;
 
-	public static INST.Weapon[] weapons = new INST.Weapon[3];
-	public static INST.Drone[] drones = new INST.Drone[3];
-	public static INST.Booster[] boosters = new INST.Booster[2];
+	public static INST.Weapon[] weapons = new INST.Weapon[DEF.EQUIP.MaxSlot_Weapon];
+	public static INST.Drone[] drones = new INST.Drone[DEF.EQUIP.MaxSlot_Drone];
+	public static INST.Booster[] boosters = new INST.Booster[DEF.EQUIP.MaxSlot_Booster];
 
 	public static INFO.BodyInfo body_info;
 	public static float speed;
@@ -74,19 +74,19 @@ public static class PLAYER
     /// </summary>
     public static int power_value
     {
-        get { return body_info.power + ACCOUNT.power_level.Value * 5; }
+        get { return body_info.power + ACCOUNT.power_level.Value * DEF.EQUIP.Body_Power_Step; }
     }
     public static int armor_value
     {
-        get { return body_info.armor + ACCOUNT.armor_level.Value * 1;  }
+        get { return body_info.armor + ACCOUNT.armor_level.Value * DEF.EQUIP.Body_Armor_Step;  }
     }
     public static int battery_value
     {
-        get { return body_info.battery + ACCOUNT.battery_level.Value * 10;  }
+        get { return body_info.battery + ACCOUNT.battery_level.Value * DEF.EQUIP.Body_Battery_Step;  }
     }
     public static int energy_value
     {
-        get { return body_info.energy + ACCOUNT.energy_level.Value * 10;  }
+        get { return body_info.energy + ACCOUNT.energy_level.Value * DEF.EQUIP.Body_Energy_Step;  }
     }
     public static float Magnetic
     {
@@ -713,9 +713,9 @@ public static class PLAYER
         ACCOUNT.critical_level.Base = 10;
         ACCOUNT.overpower_level.Base = 10;
 
-		ACCOUNT.weapon_slots.Base = 3;
-		ACCOUNT.drone_slots.Base = 3;
-		ACCOUNT.booster_slots.Base = 2;
+		ACCOUNT.weapon_slots.Base = DEF.EQUIP.MaxSlot_Weapon;
+		ACCOUNT.drone_slots.Base = DEF.EQUIP.MaxSlot_Drone;
+		ACCOUNT.booster_slots.Base = DEF.EQUIP.MaxSlot_Booster;
         
 		// 무기 샘플 정보
 		ACCOUNT.weapons.Clear();
