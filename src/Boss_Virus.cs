@@ -290,8 +290,8 @@ public class Boss_Virus : IBoss
 
 				Transform start = m_animation.IsPlaying( anim_throw_left ) ? m_dummy_left : m_dummy_right;
 
-				int throu_count = 1;
-				for( int i = 0; i < throu_count; ++i )
+				int throw_count = 1;
+				for( int i = 0; i < throw_count; ++i )
 				{
 					var enemy = SCENE.CreateEnemy( name, start.position );
 

@@ -13,7 +13,7 @@ public class Enemy_Ghost : Object_Enemy
 	private Vector3 m_base_scale = Vector3.one;		// 원래 스케일
 	private Vector3 m_scale_offset = Vector3.one;	// 스케일 보정
 	private Vector3 m_sidemove_direction = Vector3.back;	// 좌, 우, 상, 하 이동 방향
-	private bool m_is_look_foward = false;			// 앞쪽으로 이동하는 중인가?
+	private bool m_is_look_forward = false;			// 앞쪽으로 이동하는 중인가?
 	private bool m_is_look_player = false;			// 플레이어를 쳐다보는 중인가?
 	private bool m_is_stop = false;					// 멈춘 상태인가
 
@@ -58,7 +58,7 @@ public class Enemy_Ghost : Object_Enemy
 	private bool m_is_active_cloak				= false;	// 투명 상태인가?
 
 	private bool m_is_playing_throw				= false;	// 투척 애니메이션 플레이 중
-	private bool m_is_throwed					= false;	// 스로우를 했는가?
+	private bool m_is_thrown					= false;	// 스로우를 했는가?
 	private Transform[] m_dummy_eyes			= new Transform[2];		// 눈 더미
 	private Transform m_dummy_hand				= null;		// 손 더미
 
@@ -123,7 +123,7 @@ public class Enemy_Ghost : Object_Enemy
 		// --------------------//
 		m_base_scale = Vector3.one;
 		m_scale_offset = Vector3.one;
-		m_is_look_foward = false;
+		m_is_look_forward = false;
 		m_is_look_player = false;
 		m_is_stop = false;
 	}
@@ -220,7 +220,7 @@ public class Enemy_Ghost : Object_Enemy
 			// While linked, the ghost turns to face the player instead of its path.
 			direction = SCENE.player.transform.position - transform.position;
 		}
-		else if (m_is_look_foward)
+		else if (m_is_look_forward)
 		{
 			// While the laser fires, it faces straight down -z toward the player's side.
 			direction = Vector3.back;
@@ -362,7 +362,7 @@ public class Enemy_Ghost : Object_Enemy
 		m_is_active_cloak				= false;	// 투명 상태인가?
 	
 		m_is_playing_throw				= false;	// 투척 애니메이션 플레이 중
-		m_is_throwed					= false;
+		m_is_thrown					= false;
 		m_is_idle						= true;
 		m_is_playing_link				= false;	// 연결 애니메이션 플레이 중
 	
@@ -370,7 +370,7 @@ public class Enemy_Ghost : Object_Enemy
 	
 		m_is_active_lasershot			= false;	// 레이저 샷 실행 상태인가?
 	
-		m_is_look_foward				= false;	// 앞쪽을 쳐다보는 중인가?
+		m_is_look_forward				= false;	// 앞쪽을 쳐다보는 중인가?
 	}
 
 	/// <summary>
@@ -451,7 +451,7 @@ public class Enemy_Ghost : Object_Enemy
 					
 					m_is_idle = false;
 					m_is_playing_throw = true;
-					m_is_throwed = false;
+					m_is_thrown = false;
 					m_animation.Play(anim_throw);
 				}
 			}
@@ -459,9 +459,9 @@ public class Enemy_Ghost : Object_Enemy
 			else
 			{
 				// 던지기
-				if (m_elapsed_throw_time >= m_throw_time && m_is_throwed == false)
+				if (m_elapsed_throw_time >= m_throw_time && m_is_thrown == false)
 				{
-					m_is_throwed = true;
+					m_is_thrown = true;
 
 					Vector3 position = m_dummy_hand.transform.position;
 					Vector3 direction = SCENE.player.transform.position - position;
@@ -732,7 +732,7 @@ public class Enemy_Ghost : Object_Enemy
 					m_elapsed_lasershot_time = 0.0f;
 
 					m_is_active_lasershot = true;
-					m_is_look_foward = true;
+					m_is_look_forward = true;
 
 					// ------------------//
 					// 레이저 샷 생성
@@ -763,7 +763,7 @@ public class Enemy_Ghost : Object_Enemy
 					m_elapsed_lasershot_time = 0.0f;
 
 					m_is_active_lasershot = false;
-					m_is_look_foward = false;
+					m_is_look_forward = false;
 
 					// ------------------//
 					// 레이저 샷 삭제

@@ -26,7 +26,7 @@ public class Enemy_Parasite : Object_Enemy
 	private float m_elapsed_spawn_time;
 	private float m_elapsed_bindwall;
 	private float m_elapsed_rotationz;
-	private bool m_is_spiting;
+	private bool m_is_spitting;
 	private float m_spit_anim_time;
 	/// <summary>
 	/// Delay between starting the shot animation and the bullet leaving, so the spit lines up with
@@ -123,7 +123,7 @@ public class Enemy_Parasite : Object_Enemy
 		m_elapsed_spawn_time = 0.0f;
 		m_elapsed_bindwall = 0.0f;
 		m_elapsed_rotationz = 0.0f;
-		m_is_spiting = false;
+		m_is_spitting = false;
 		m_spit_anim_time = 0.0f;
 
 		m_multispit_count = 0;
@@ -194,7 +194,7 @@ public class Enemy_Parasite : Object_Enemy
 			float bullet_speed = 30.0f;
 			float bullet_size = 10.0f;
 			Vector3 direction = Vector3.back;
-			bool ingore_tunnelwall = false;
+			bool ignore_tunnelwall = false;
 
 			// Only one single-shot variant applies. The priority is plain spit, then bounce, then
 			// aim.
@@ -213,7 +213,7 @@ public class Enemy_Parasite : Object_Enemy
 				// Bounce shots get a random yaw of up to ±30° and ignore the tunnel wall.
 				float angle = Random.Range(-30.0f, 30.0f);
 				direction = Quaternion.AngleAxis(angle, Vector3.up) * direction;
-				ingore_tunnelwall = true;
+				ignore_tunnelwall = true;
 			}
 			else if( m_ability_spit_aim != null )
 			{
@@ -230,19 +230,19 @@ public class Enemy_Parasite : Object_Enemy
 			{
 				m_elapsed_spit_time = 0.0f;
 
-				m_is_spiting = true;
+				m_is_spitting = true;
 				m_spit_anim_time = 0.0f;
 				m_animation.Play(anim_shot);
 			}
 
-			if( m_is_spiting )
+			if( m_is_spitting )
 			{
 				m_spit_anim_time += deltaTime;
 				if( m_spit_anim_time >= m_spit_time )
 				{
-					m_is_spiting = false;
+					m_is_spitting = false;
 					m_spit_anim_time = 0.0f;
-					SCENE.ShotEnemyBullet(ingore_tunnelwall, bullet_size, m_spit_bullet_path, firepos, direction, bullet_speed, 0.0f, 0.0f);
+					SCENE.ShotEnemyBullet(ignore_tunnelwall, bullet_size, m_spit_bullet_path, firepos, direction, bullet_speed, 0.0f, 0.0f);
 					SOUND.PlaySound("Sound/Effect/Play/EnemyAbility/shot_5", 0.75f);
 				}
 			}
@@ -275,7 +275,7 @@ public class Enemy_Parasite : Object_Enemy
 					m_multispit_count = 0;
 				}
 
-				bool ingore_tunnelwall = true;
+				bool ignore_tunnelwall = true;
 
 				Vector3 firepos = transform.position;
 				firepos.y = 0.2f;
@@ -290,7 +290,7 @@ public class Enemy_Parasite : Object_Enemy
 				{
 					float _angle = angle + i * angle_step;
 					Vector3 _direction = Quaternion.AngleAxis(_angle, Vector3.up) * direction;
-					SCENE.ShotEnemyBullet(ingore_tunnelwall, bullet_size, m_spit_bullet_path, firepos, _direction, bullet_speed, 0.0f, 0.0f);
+					SCENE.ShotEnemyBullet(ignore_tunnelwall, bullet_size, m_spit_bullet_path, firepos, _direction, bullet_speed, 0.0f, 0.0f);
 				}
 
 				SOUND.PlaySound("Sound/Effect/Play/EnemyAbility/shot_5", 0.75f);

@@ -15,7 +15,7 @@ public class Enemy_Virus : Object_Enemy
 	private float m_over_scale;
 
 	private INFO.EnemyAbilityProperty m_ability_jump;
-	private INFO.EnemyAbilityProperty m_ability_devide;
+	private INFO.EnemyAbilityProperty m_ability_divide;
 	private INFO.EnemyAbilityProperty m_ability_clone_ontime;
 	private INFO.EnemyAbilityProperty m_ability_clone_ondamage;
 	private INFO.EnemyAbilityProperty m_ability_dash;
@@ -132,7 +132,7 @@ public class Enemy_Virus : Object_Enemy
 	protected override void OnEnemyBindAbility()
 	{
 		m_ability_jump = GetAbilityProperty(ABILITY.JUMP);
-		m_ability_devide = GetAbilityProperty(ABILITY.DEVIDE);
+		m_ability_divide = GetAbilityProperty(ABILITY.DEVIDE);
 		m_ability_clone_ontime = GetAbilityProperty(ABILITY.CLONE_ONTIME);
 		m_ability_clone_ondamage = GetAbilityProperty(ABILITY.CLONE_ONDAMAGE);
 		m_ability_dash = GetAbilityProperty(ABILITY.DASH);
@@ -230,10 +230,10 @@ public class Enemy_Virus : Object_Enemy
 
 	private void CheckAbilityDead()
 	{
-		if( m_ability_devide != null )
+		if( m_ability_divide != null )
 		{
-			m_clone_count = (int)m_ability_devide.arg_1;
-			OnDevide(m_ability_devide.arg_string, 3.0f);
+			m_clone_count = (int)m_ability_divide.arg_1;
+			OnDivide(m_ability_divide.arg_string, 3.0f);
 		}
 	}
 
@@ -319,7 +319,7 @@ public class Enemy_Virus : Object_Enemy
 		m_is_jumped = true;
 	}
 
-	private void OnDevide( string key, float range )
+	private void OnDivide( string key, float range )
 	{
 		EFF.PlayEffect("Particle/Enemy/Eff_Virus_Devide_1", transform.position,  Quaternion.identity, 2.0f);
 		// Creates m_clone_count copies of key, each leaping to within range in x and z, with x
@@ -406,7 +406,7 @@ public class Enemy_Virus : Object_Enemy
 			{
 				m_scale_offset = Vector3.one;
 				// Clones reuse this virus's own key.
-				OnDevide(m_info.key, 3.0f);
+				OnDivide(m_info.key, 3.0f);
 
 				m_is_clone_ready = false;
 				m_elapsed_clone_readytime = 0.0f;
@@ -428,14 +428,14 @@ public class Enemy_Virus : Object_Enemy
 			{
 				m_elapsed_dashtime += deltaTime;
 
-				float presss_ratio = Mathf.Clamp01(m_elapsed_dashtime/m_dash_readytime);
+				float progress_ratio = Mathf.Clamp01(m_elapsed_dashtime/m_dash_readytime);
 				// Squash from 1.1 down to 0.2 in y while held at the ready position, then leap
 				// arg_2 units forward in z at y = 0.
-				float scale_offset = 0.2f + 0.9f * (1.0f - presss_ratio);
+				float scale_offset = 0.2f + 0.9f * (1.0f - progress_ratio);
 				m_scale_offset = new Vector3(1.0f, scale_offset, 1.0f);
 				transform.position = m_ready_position;
 
-				if( presss_ratio >= 1.0f )
+				if( progress_ratio >= 1.0f )
 				{
 					m_scale_offset = Vector3.one;
 

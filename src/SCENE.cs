@@ -15,7 +15,7 @@ public static class SCENE
 	private static Transform		m_root_item;
 
 	private static HitInfo 			m_hit_info 					= new HitInfo();
-	private static List<ISceneObject> 	hitted_enemy_list 		= new List<ISceneObject>();
+	private static List<ISceneObject> 	hit_enemy_list 		= new List<ISceneObject>();
 	private static List<ISceneObject>	critical_enemy_list		= new List<ISceneObject>();
 	/// <summary>
 	/// Used as the Z multiplier in the coarse distance check of CheckHit_Cylinder_Safe.
@@ -296,7 +296,7 @@ public static class SCENE
 	// radio type -> cylinder type
 	public static HitInfo	CheckHit_Cylinder(INST.Weapon weapon, Vector3 origin, Vector3 end, float radius, bool is_allow_rear = false, List<int> exception_list = null)
 	{
-		hitted_enemy_list.Clear();
+		hit_enemy_list.Clear();
 		critical_enemy_list.Clear();
 		m_hit_info.Reset();
 		m_hit_info.is_hit 				= false;
@@ -361,14 +361,14 @@ public static class SCENE
 							}
 						}
 						
-						hitted_enemy_list.Add(enemy);			// obj 에 대해 다인 공격 허용
+						hit_enemy_list.Add(enemy);			// obj 에 대해 다인 공격 허용
 					}
 				}
 			}
 		}
 			
 		// sort
-		hitted_enemy_list.Sort
+		hit_enemy_list.Sort
 		(
 			delegate(ISceneObject enemy_1, ISceneObject enemy_2)
 		    {
@@ -385,9 +385,9 @@ public static class SCENE
 		bool is_pierce			= weapon.Info.pierce > 0;					
 		
 		// 감지된 타겟들에게 데미지 적용
-		for(int i = 0; i < hitted_enemy_list.Count; ++i)
+		for(int i = 0; i < hit_enemy_list.Count; ++i)
 		{
-			ISceneObject enemy		= hitted_enemy_list[i];
+			ISceneObject enemy		= hit_enemy_list[i];
 			Vector3 target_position	= enemy.transform.position;
 			float target_radius 	= enemy.Radius;
 			float distance			= (target_position - origin).magnitude - target_radius;
