@@ -304,15 +304,14 @@ public class Boss_Leech : IBoss
 		float offset_x = 2.5f;
 		float offset_y = 1f;
 		float move_z = 10f;
-		float ELAPSED = m_elapsed_pattern_time;
 
 		Vector3 pos = m_position_ref;
 		// One x swing takes 2 * m_obstacle_tick. With a tick of 1, x completes a cycle every 2s
 		// while z sweeps plus or minus 10.
-		float RADIAN = ELAPSED * Mathf.PI / m_obstacle_tick;
-		pos.x += Mathf.Sin(RADIAN) * offset_x;
-		pos.y += Mathf.Sin(RADIAN * 2f) * offset_y;
-		pos.z += Mathf.Cos(RADIAN) * move_z;
+		float radian = m_elapsed_pattern_time * Mathf.PI / m_obstacle_tick;
+		pos.x += Mathf.Sin(radian) * offset_x;
+		pos.y += Mathf.Sin(radian * 2f) * offset_y;
+		pos.z += Mathf.Cos(radian) * move_z;
 
 		this.transform.position = pos;
 

@@ -594,9 +594,9 @@ public class Boss_Nightmare : IBoss {
     {
         // The index wraps over the orbs, so a volley longer than the orb count reuses orbs from
         // the first.
-        int step = m_shotdebuff_index % m_bullets.Length;
+        int bullet_index = m_shotdebuff_index % m_bullets.Length;
 
-        m_bullets[step].Play();
+        m_bullets[bullet_index].Play();
 
         SOUND.PlaySound("Sound/Effect/Play/EnemyAbility/shot_2", 0.75f);
     }
@@ -743,9 +743,9 @@ public class Boss_Nightmare : IBoss {
 
         //--------------------------------
         // 레이저의 적당한 값 계산
-        float v = Mathf.Clamp01(m_elapsed_lasershot_time / m_laser_fadein_time );
-        float cur_radius = v * m_lasershot_radius;
-        float cur_length = v * m_lasershot_length;
+        float fade = Mathf.Clamp01(m_elapsed_lasershot_time / m_laser_fadein_time );
+        float cur_radius = fade * m_lasershot_radius;
+        float cur_length = fade * m_lasershot_length;
 
         //--------------------------------
         // 날아가야 할 방향 계산
@@ -759,33 +759,33 @@ public class Boss_Nightmare : IBoss {
         float px = transform.position.x;
         for (int i = 0; i < m_dummy_eyes.Length; i++)
         {
-            Transform temp = m_dummy_eyes[i];
+            Transform eye = m_dummy_eyes[i];
             if (m_laser_type == LaserType.DRAG)
             {
-                Vector3 p = temp.position;
+                Vector3 p = eye.position;
                 // The two eyes sweep as mirror images, with the even eye at +dx and the odd eye at
                 // -dx, toward a point on the z = 0, y = 0 line.
                 p.x = px + dx * (i % 2 == 0 ? 1 : -1);
                 p.y = 0;
                 p.z = 0;
 
-                vec = p - temp.position;
+                vec = p - eye.position;
                 vec.Normalize();
             }
             else
             {
-                vec = m_current_target_pos - temp.position;
+                vec = m_current_target_pos - eye.position;
                 vec.Normalize();
             }
 
 
-            // Blending by v makes each beam start along the eye's own facing and reach the
+            // Blending by fade makes each beam start along the eye's own facing and reach the
             // computed aim only when fully faded in.
-            Vector3 new_dir = Vector3.Lerp(temp.forward, vec, v );
+            Vector3 new_dir = Vector3.Lerp(eye.forward, vec, fade );
 
-            if (temp != null)
+            if (eye != null)
             {
-                m_lasershot[i].SetInfo(temp.position, new_dir, cur_radius, cur_length);
+                m_lasershot[i].SetInfo(eye.position, new_dir, cur_radius, cur_length);
             }
         }
 
@@ -858,18 +858,18 @@ public class Boss_Nightmare : IBoss {
                 {
                     // Whole degrees 0..359. Spawns lie on an ellipse 4 wide and 0.75 high, at z
                     // from 50 up to just under 80.
-                    float a = UnityEngine.Random.Range(0, 360) * Mathf.Deg2Rad;
-                    float g = Mathf.Sin(a) * m_summon_radius;
-                    float h = Mathf.Cos(a) * 0.75f;
+                    float angle = UnityEngine.Random.Range(0, 360) * Mathf.Deg2Rad;
+                    float x = Mathf.Sin(angle) * m_summon_radius;
+                    float y = Mathf.Cos(angle) * 0.75f;
                     float z = UnityEngine.Random.Range( m_summon_z_min, m_summon_z_max );
 
                     Vector3 p = transform.position;
-                    p.x = g;
-                    p.y = h;
+                    p.x = x;
+                    p.y = y;
                     p.z = z;
 
-                    Object_Enemy e = SCENE.CreateEnemy(m_spawn_enemy_key, p);
-                    e.BindAbility(m_spawn_enemy_ability, 2);
+                    Object_Enemy enemy = SCENE.CreateEnemy(m_spawn_enemy_key, p);
+                    enemy.BindAbility(m_spawn_enemy_ability, 2);
                 }
             }
         }

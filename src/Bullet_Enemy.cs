@@ -115,8 +115,8 @@ public class Bullet_Enemy : ISceneObject
 		}
 
 		{
-			float _speed = m_speed * enemy_speed_scale;
-			Vector3 movement = _speed * m_direction * (deltaTime);
+			float speed = m_speed * enemy_speed_scale;
+			Vector3 movement = speed * m_direction * (deltaTime);
 			Vector3 next = pos + movement;
 
 			if (m_max_offset_y != 0)

@@ -587,10 +587,10 @@ public class Enemy_Ghost : Object_Enemy
 				// -----------------------//
 				// m_blend_time 동안 페이드인
 				// -----------------------//
-				float scale = Mathf.Clamp01(m_elapsed_cloak_time / m_blend_time);
+				float blend = Mathf.Clamp01(m_elapsed_cloak_time / m_blend_time);
 
 				Color color = Color.white; 
-				color.a = scale;
+				color.a = blend;
 				m_material.SetColor("_Color", color);
 
 				if (m_elapsed_cloak_time >= m_ability_cloak.arg_1)
@@ -608,10 +608,10 @@ public class Enemy_Ghost : Object_Enemy
 				// -----------------------//
 				// m_blend_time 동안 페이드아웃
 				// -----------------------//
-				float scale = Mathf.Clamp01(m_elapsed_cloak_time / m_blend_time);
+				float blend = Mathf.Clamp01(m_elapsed_cloak_time / m_blend_time);
 
 				Color color = Color.white; 
-				color.a = 1.0f - scale;
+				color.a = 1.0f - blend;
 				m_material.SetColor("_Color", color);
 
 				if (m_elapsed_cloak_time >= m_ability_cloak.arg_2)

@@ -288,9 +288,9 @@ public class Enemy_Parasite : Object_Enemy
 				float angle = -angle_step * ((count-1) * 0.5f);
 				for( int i=0; i<count; i++ )
 				{
-					float _angle = angle + i * angle_step;
-					Vector3 _direction = Quaternion.AngleAxis(_angle, Vector3.up) * direction;
-					SCENE.ShotEnemyBullet(ignore_tunnelwall, bullet_size, m_spit_bullet_path, firepos, _direction, bullet_speed, 0.0f, 0.0f);
+					float shot_angle = angle + i * angle_step;
+					Vector3 shot_direction = Quaternion.AngleAxis(shot_angle, Vector3.up) * direction;
+					SCENE.ShotEnemyBullet(ignore_tunnelwall, bullet_size, m_spit_bullet_path, firepos, shot_direction, bullet_speed, 0.0f, 0.0f);
 				}
 
 				SOUND.PlaySound("Sound/Effect/Play/EnemyAbility/shot_5", 0.75f);
@@ -422,10 +422,10 @@ public class Enemy_Parasite : Object_Enemy
 				{
 					for( int k=0; k<uid_list.Count; k++ )
 					{
-						int _uid = uid_list[k];
-						if( _uid != swarm.UID )
+						int mate_uid = uid_list[k];
+						if( mate_uid != swarm.UID )
 						{
-							swarm.m_linked_list.Add(_uid);
+							swarm.m_linked_list.Add(mate_uid);
 						}
 					}
 				}

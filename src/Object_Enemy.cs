@@ -321,12 +321,12 @@ public class Object_Enemy : ISceneObject
 		OnEnemyBindAbility();
 	}
 	protected INFO.EnemyAbilityProperty GetAbilityProperty( ABILITY type ) {
-		INFO.EnemyAbilityInfo max_info = TABLE.ITable<INFO.ENEMY_ABILITY, INFO.EnemyAbilityInfo>.Inst[type.ToString()];
-		if ( max_info != null ) {
+		INFO.EnemyAbilityInfo ability_info = TABLE.ITable<INFO.ENEMY_ABILITY, INFO.EnemyAbilityInfo>.Inst[type.ToString()];
+		if ( ability_info != null ) {
 			// Level 1 maps to property index 0; a level of 0 or beyond the table gives null.
 			int level = GetAbility( type ) - 1;
-			if ( level >= 0 && level < max_info.property.Count ) {
-				return max_info.property[level];
+			if ( level >= 0 && level < ability_info.property.Count ) {
+				return ability_info.property[level];
 			}
 		}
 		return null;
@@ -356,10 +356,10 @@ public class Object_Enemy : ISceneObject
 
 			float progress = Mathf.Clamp01( m_elapsed_leaptime / m_leap_time );
 			// The arc peaks at m_leap_y halfway through and returns to 0 at the start and end.
-			float zoomDecrease = Mathf.Sin( progress * Mathf.PI ) * m_leap_y;
+			float arc_height = Mathf.Sin( progress * Mathf.PI ) * m_leap_y;
 
 			Vector3 pos = Vector3.Lerp( m_leap_begin, m_leap_dest, progress );
-			pos.y += zoomDecrease;
+			pos.y += arc_height;
 
 			transform.position = pos;
 
@@ -393,8 +393,8 @@ public class Object_Enemy : ISceneObject
 		if ( SCENE.player != null && m_is_crashed == false ) {
 
 
-			Vector3 s = (this.transform.position - SCENE.player.transform.position); 
-			float dist = s.magnitude;
+			Vector3 offset = (this.transform.position - SCENE.player.transform.position); 
+			float dist = offset.magnitude;
 			// Subtracting the shield radius makes contact happen at the shield's edge, not at the
 			// player's center.
 			dist -= PLAYER.shield_radius;
@@ -505,10 +505,10 @@ public class Object_Enemy : ISceneObject
 	}
 
 	protected void CheckRewardCell() {
-		int v = Random.Range( 0, 100 );
+		int dice = Random.Range( 0, 100 );
 		// Inclusive comparison: a ratio of 0 still drops 1 time in 100, and a ratio of 99 or more
 		// always drops.
-		if ( v <= m_info.cell_dropratio ) {
+		if ( dice <= m_info.cell_dropratio ) {
 			string cell = "Cell";
 			int amount = m_info.cell_amount;
 			Vector3 pos = transform.position;
@@ -578,12 +578,12 @@ public class Object_Enemy : ISceneObject
 
 			// The shake amplitude shrinks with the remaining time: 0.1 at 1 second left, falling
 			// to 0.
-			float pow = m_left_hit_time * 0.1f;
-			float value0 = Mathf.Sin( Mathf.PI * m_left_hit_time * 20f ) * pow;
-			float value1 = Mathf.Sin( Mathf.PI * m_left_hit_time * 25f ) * pow;
-			float value2 = Mathf.Cos( Mathf.PI * m_left_hit_time * 20f ) * pow;
+			float amplitude = m_left_hit_time * 0.1f;
+			float shake_x = Mathf.Sin( Mathf.PI * m_left_hit_time * 20f ) * amplitude;
+			float shake_y = Mathf.Sin( Mathf.PI * m_left_hit_time * 25f ) * amplitude;
+			float shake_z = Mathf.Cos( Mathf.PI * m_left_hit_time * 20f ) * amplitude;
 
-			m_model.transform.localPosition = m_model_base_pos + new Vector3( value0, value1, value2 );
+			m_model.transform.localPosition = m_model_base_pos + new Vector3( shake_x, shake_y, shake_z );
 
 			if ( m_left_hit_time == 0f ) {
 				m_model.transform.localPosition = m_model_base_pos;

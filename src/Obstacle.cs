@@ -42,8 +42,8 @@ public class Obstacle : Object_Enemy
 		{
 
 
-            Vector3 s = (this.transform.position - SCENE.player.transform.position); 
-			float dist = s.magnitude;
+            Vector3 offset = (this.transform.position - SCENE.player.transform.position); 
+			float dist = offset.magnitude;
 			
 		
 			// The shield radius is not used here, so obstacles reach the player's body and still

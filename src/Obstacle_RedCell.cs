@@ -37,7 +37,7 @@ public class Obstacle_RedCell : Object_Enemy
 				global_scale *= Mathf.Clamp01( transform.position.z / 80f ) * 0.2f + 0.8f;
 			}
 		}
-        var TUNNEL_SIZE = DEF.ENV.tunnel_radius;
+        var tunnel_radius = DEF.ENV.tunnel_radius;
 
 		float forward_move_speed = Mathf.Min(0f, (m_speed + m_speed_offset - PLAYER.speed) * global_scale);
 		Vector3 pos = transform.position;
@@ -46,14 +46,14 @@ public class Obstacle_RedCell : Object_Enemy
 
         // Height bobs between plus and minus three quarters of the tunnel radius, with a period of
         // about 6.7 seconds.
-        pos.y = Mathf.Sin(m_elapsed_time * Mathf.PI * 0.3f) * TUNNEL_SIZE * 0.75f;
+        pos.y = Mathf.Sin(m_elapsed_time * Mathf.PI * 0.3f) * tunnel_radius * 0.75f;
 
         // 벽 체크
-        Vector3 tmp = pos;
-        tmp.z = 0.0f;
+        Vector3 pos_xy = pos;
+        pos_xy.z = 0.0f;
         // The wall test uses distance in the xy plane, so the tunnel is treated as a circle here.
         // Only the direction flips; the position is not clamped.
-        if(tmp.magnitude + m_radius >= TUNNEL_SIZE)
+        if(pos_xy.magnitude + m_radius >= tunnel_radius)
         {
 	        m_speed_x = -m_speed_x;  
         }

@@ -26,8 +26,8 @@ public class Obstacle_Web : Object_Enemy
 		if ( SCENE.player != null && m_is_crashed == false )
 		{
 			
-			Vector3 s = (this.transform.position - SCENE.player.transform.position); 
-			float dist = s.magnitude;
+			Vector3 offset = (this.transform.position - SCENE.player.transform.position); 
+			float dist = offset.magnitude;
 			
 			
 			if ( dist <= m_radius )

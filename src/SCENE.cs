@@ -138,18 +138,18 @@ public static class SCENE
 		// The scroll speed is the player speed plus the scroll offset, times the scale; the
 		// backgrounds move toward -Z so the player appears to advance.
 		float speed	= (PLAYER.speed + PLAYER.speed_scroll_offset) * PLAYER.speed_scale;
-		float new_z	= (-speed) * deltaTime;
+		float delta_z	= (-speed) * deltaTime;
 		
 		for(int i = 0; i < m_background.Length; ++i)
 		{
 			if(m_background[i] != null)
 			{
 				Vector3		pos	= m_background[i].position;
-				pos.z			+= new_z;
+				pos.z			+= delta_z;
 				// A background is recycled once it has scrolled a full length behind its start
 				// slot (-155 + -20 = -175). It is placed one length after its predecessor in the
 				// array; index 0 wraps to the last entry, which has not been moved yet this frame,
-				// so this frame's step new_z is added to keep the spacing exact.
+				// so this frame's step delta_z is added to keep the spacing exact.
 				if(pos.z <= -m_bg_length + m_bg_start_offsetZ)		// z 위치가 원하는 위치보다 이후에 있다면 끝에 배치하고 offset 조정.
 				{
 					float z_offset = 0;
@@ -159,7 +159,7 @@ public static class SCENE
 					if(idx < 0 )
 					{
 						idx = m_bg_count - 1;
-						z_offset = new_z;
+						z_offset = delta_z;
 					}
 					pos = m_background[idx].position;
 					pos.z += m_bg_length + z_offset;

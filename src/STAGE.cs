@@ -447,12 +447,12 @@ public static class STAGE
 	{
 		m_emit_enemy_key	= m_stage_info.emit_enemy_key;
 		
-		float tileRatio		= ACCOUNT.GetEnemyEmitTickScale();
+		float tick_scale		= ACCOUNT.GetEnemyEmitTickScale();
 		
 		m_emit_tick_begin	= m_stage_info.emit_tick.x;
 		// Only the late-stage tick is scaled by the account ratio; the opening tick comes straight
 		// from the stage data.
-		m_emit_tick_end		= m_stage_info.emit_tick.y * tileRatio;
+		m_emit_tick_end		= m_stage_info.emit_tick.y * tick_scale;
 		
 		// Selected level adds directly to both counts, e.g. emit_count (1,2) at level 3 gives 4 to
 		// 5 enemies per emit.
