@@ -296,7 +296,7 @@ public class Boss_Leech : IBoss
 	void OnObstacleBegin() 
 	{
 		m_obstacle_elapsed_time = 0f;
-		m_obstacle_tick = 1.5f - (float)m_level * .25f;
+		m_obstacle_tick = 1.5f - m_level * .25f;
 	}
 
 	void Process_Obstacle(float deltaTime)
@@ -408,13 +408,13 @@ public class Boss_Leech : IBoss
 		{
 			// Range(1,3) yields 1 or 2, then adds the level.
 			m_spit_count = UnityEngine.Random.Range(1,3) + m_level;
-			m_spit_speed_scale = 1f + (float)m_level * .25f;
+			m_spit_speed_scale = 1f + m_level * .25f;
 		}
 		else if(m_current_pattern == Pattern.SPIT_AIM)
 		{
 			// Range(3,5) yields 3 or 4, then adds the level.
 			m_spit_count = UnityEngine.Random.Range(3,5) + m_level;
-			m_spit_speed_scale = 3f + (float)m_level * .5f;
+			m_spit_speed_scale = 3f + m_level * .5f;
 		}
 
 		PlaySpit();
@@ -549,7 +549,7 @@ public class Boss_Leech : IBoss
 		LookRandomDirection(30f);
 
 		// Bites speed up with level: 2 at level 0, 3 at level 2.
-		m_animation[anim_atk_2].speed = 2f + (float)m_level * .5f;
+		m_animation[anim_atk_2].speed = 2f + m_level * .5f;
 		PlayAnim(anim_atk_2);
 	}
 
@@ -671,8 +671,7 @@ public class Boss_Leech : IBoss
 			// 충돌했는지 체크
 			if(!m_is_bite_hit)
 			{
-				float damage = Damage;
-				m_is_bite_hit = SCENE.CheckPlayerCrash_Cylinder(damage, m_dummy_body.position, m_dummy_mouth.position, m_bite_crash_range);
+				m_is_bite_hit = SCENE.CheckPlayerCrash_Cylinder(Damage, m_dummy_body.position, m_dummy_mouth.position, m_bite_crash_range);
 			}
 		}
 	}

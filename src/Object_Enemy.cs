@@ -509,12 +509,10 @@ public class Object_Enemy : ISceneObject
 		// Inclusive comparison: a ratio of 0 still drops 1 time in 100, and a ratio of 99 or more
 		// always drops.
 		if ( dice <= m_info.cell_dropratio ) {
-			string cell = "Cell";
-			int amount = m_info.cell_amount;
 			Vector3 pos = transform.position;
 			pos.x = Mathf.Clamp( pos.x + Random.Range( -0.5f, 0.5f ), -DEF.ENV.tunnel_radius, DEF.ENV.tunnel_radius );
 			pos.y = 0f;
-			SCENE.CreateItem( cell, pos, amount );
+			SCENE.CreateItem( DEF.ITEM.Cell, pos, m_info.cell_amount );
 		}
 	}
 
@@ -552,7 +550,6 @@ public class Object_Enemy : ISceneObject
 					cur += info.drop_ratio;
 					if ( dice <= cur ) {
 
-						string key = info.item_key;
 						Vector3 pos = transform.position;
 						pos.x = pos.x + Random.Range( -1.5f, 1.5f );
 						pos.x = Mathf.Clamp( pos.x, -DEF.ENV.tunnel_radius, DEF.ENV.tunnel_radius );
@@ -560,7 +557,7 @@ public class Object_Enemy : ISceneObject
 						// Drops are staggered 0.5 apart in z so they do not overlap.
 						pos.z += 1f + i * 0.5f;
 						SCENE.CreateItem( info.item_key, pos, 1);
-						m_evenly_drop_check.Add(key);
+						m_evenly_drop_check.Add(info.item_key);
 						break;
 					}
 				}

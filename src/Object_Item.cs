@@ -111,15 +111,13 @@ public class Object_Item : ISceneObject
         else if (type == ITEM_TYPE.CELL)
         {
             sound_path = "get_item_cell";
-            int cell = final;
-            int final_cell = PLAY.OnGainCell(cell);
+            int final_cell = PLAY.OnGainCell(final);
             gain_msg = "+" + final_cell.ToString();
             message_color = Color.green;
         }
         else if (type == ITEM_TYPE.SCORE)
         {
-            int score = final;
-            int final_score = PLAY.OnGainScore(score);
+            int final_score = PLAY.OnGainScore(final);
             gain_msg = "+" + final_score;
             message_color = Color.white;
         }
