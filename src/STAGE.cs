@@ -372,7 +372,7 @@ public static class STAGE
 		SCENE.player.OnProcessEndStage(deltaTime);
 		
 		// The clear phase lasts a fixed six seconds, independent of the configured delays.
-		float ratio					= Mathf.Clamp01(m_elapsed_phase_time / 6.0f);
+		float ratio					= Mathf.Clamp01(m_elapsed_phase_time / DEF.TIME.Duration_Clear_Stage);
 		
 		if(ratio >= 1.0f)
 		{
