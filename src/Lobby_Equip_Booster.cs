@@ -10,7 +10,7 @@ public class Lobby_Equip_Booster : MonoBehaviour
 
     float m_pos_x;
     Vector2 m_pressed_pos = Vector2.zero;
-    float m_drag_sensetivity = 30.0f;
+    float m_drag_sensitivity = 30.0f;
 
     void Awake()
     {
@@ -75,11 +75,11 @@ public class Lobby_Equip_Booster : MonoBehaviour
         }
         else
         {
-            if (m_pressed_pos.x < -m_drag_sensetivity)
+            if (m_pressed_pos.x < -m_drag_sensitivity)
             {
                 UI.GetPanel<UIPanel_Lobby_Main>().OnButton_Move_Next();
             }
-            else if (m_pressed_pos.x > m_drag_sensetivity)
+            else if (m_pressed_pos.x > m_drag_sensitivity)
             {
                 UI.GetPanel<UIPanel_Lobby_Main>().OnButton_Move_Prev();
             }

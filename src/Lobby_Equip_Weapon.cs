@@ -13,7 +13,7 @@ public class Lobby_Equip_Weapon : MonoBehaviour
 
     float m_pos_x;
     Vector2 m_pressed_pos = Vector2.zero;
-    float m_drag_sensetivity = 30.0f;
+    float m_drag_sensitivity = 30.0f;
 
     void Awake()
     {
@@ -80,11 +80,11 @@ public class Lobby_Equip_Weapon : MonoBehaviour
         }
         else
         {
-            if (m_pressed_pos.x < -m_drag_sensetivity)
+            if (m_pressed_pos.x < -m_drag_sensitivity)
             {
                 UI.GetPanel<UIPanel_Lobby_Main>().OnButton_Move_Next();
             }
-            else if (m_pressed_pos.x > m_drag_sensetivity)
+            else if (m_pressed_pos.x > m_drag_sensitivity)
             {
                 UI.GetPanel<UIPanel_Lobby_Main>().OnButton_Move_Prev();
             }

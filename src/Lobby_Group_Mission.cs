@@ -18,7 +18,7 @@ public class Lobby_Group_Mission : MonoBehaviour
 
     private float m_pos_x = 0f;
     private Vector2 m_pressed_pos = Vector2.zero;
-    private float m_drag_sensetivity = 30f;
+    private float m_drag_sensitivity = 30f;
 
     void Awake()
     {
@@ -115,11 +115,11 @@ public class Lobby_Group_Mission : MonoBehaviour
         }
         else
         {
-            if (m_pressed_pos.x < -m_drag_sensetivity)
+            if (m_pressed_pos.x < -m_drag_sensitivity)
             {
                 UI.GetPanel<UIPanel_Lobby_Main>().OnButton_Move_Next();
             }
-            else if (m_pressed_pos.x > m_drag_sensetivity)
+            else if (m_pressed_pos.x > m_drag_sensitivity)
             {
                 UI.GetPanel<UIPanel_Lobby_Main>().OnButton_Move_Prev();
             }
