@@ -44,8 +44,8 @@ public class ListItem_Body_Property : MonoBehaviour {
 			m_level = ACCOUNT.power_level.Value;
 			
 			m_current_value = string.Empty + (PLAYER.power_value) + "%";
-			m_next_value = string.Empty + (PLAYER.power_value + 5) + "%";
-			deltaInRatio = "+" + 5 + "%";
+			m_next_value = string.Empty + (PLAYER.power_value + DEF.EQUIP.Body_Power_Step) + "%";
+			deltaInRatio = "+" + DEF.EQUIP.Body_Power_Step + "%";
 			m_upgrade_desc = TEXT.Word["UPGRADE_DAMAGE"];
 		}
 
@@ -54,8 +54,8 @@ public class ListItem_Body_Property : MonoBehaviour {
 			m_level = ACCOUNT.armor_level.Value;
 
 			m_current_value = string.Empty + (PLAYER.armor_value);
-			m_next_value = string.Empty + (PLAYER.armor_value + 1);
-			deltaInRatio = "+" + 1;
+			m_next_value = string.Empty + (PLAYER.armor_value + DEF.EQUIP.Body_Armor_Step);
+			deltaInRatio = "+" + DEF.EQUIP.Body_Armor_Step;
 			m_upgrade_desc = TEXT.Word["UPGRADE_ARMOR"];
 		}
 
@@ -65,8 +65,8 @@ public class ListItem_Body_Property : MonoBehaviour {
 			m_level = ACCOUNT.battery_level.Value;
 
 			m_current_value = string.Empty + (PLAYER.battery_value);
-			m_next_value = string.Empty + (PLAYER.battery_value + 10);
-			deltaInRatio = "+" + 10;
+			m_next_value = string.Empty + (PLAYER.battery_value + DEF.EQUIP.Body_Battery_Step);
+			deltaInRatio = "+" + DEF.EQUIP.Body_Battery_Step;
 			m_upgrade_desc = TEXT.Word["UPGRADE_BATTERY"];
 		}
 
@@ -75,14 +75,14 @@ public class ListItem_Body_Property : MonoBehaviour {
 			m_level = ACCOUNT.energy_level.Value;
 
 			m_current_value = string.Empty + (PLAYER.energy_value);
-			m_next_value = string.Empty + (PLAYER.energy_value + 10);
-			deltaInRatio = "+" + 10;
+			m_next_value = string.Empty + (PLAYER.energy_value + DEF.EQUIP.Body_Energy_Step);
+			deltaInRatio = "+" + DEF.EQUIP.Body_Energy_Step;
 			m_upgrade_desc = TEXT.Word["UPGRADE_ENERGY"];
 		}
 
 
 		// Level 10 is the cap; the gauge fills a tenth per level, so level 4 shows 0.4.
-		bool is_max = m_level == 10;
+		bool is_max = m_level == DEF.EQUIP.Body_MaxLevel;
 		float value_in_ratio = m_level * 0.1f;
 
 		m_label_value.text = m_current_value;
@@ -96,7 +96,7 @@ public class ListItem_Body_Property : MonoBehaviour {
 
 	public void OnButton_Upgrade()
 	{
-		if(m_level < 10)
+		if(m_level < DEF.EQUIP.Body_MaxLevel)
 		{
 			int price = ACCOUNT.body_upgrade_cost;
 
