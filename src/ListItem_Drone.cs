@@ -119,7 +119,7 @@ public class ListItem_Drone : MonoBehaviour
 				m_gauge_upgrade.foregroundWidget.color 		= grade_color;
 				
 				// 최대 레벨이면 더이상 업그레이드는 불가능, 레벨업 비용 표시
-				bool is_last_level 	= level == 10;
+				bool is_last_level 	= level == DEF.EQUIP.MaxUpgrade;
 				m_label_upgrade_complete.gameObject.SetActive(is_last_level);
 				m_button_upgrade.SetActive(!is_last_level);			
 				// Upgrade cost grows with the current level: an upg_price of 100 at level 3 costs
@@ -192,7 +192,7 @@ public class ListItem_Drone : MonoBehaviour
 	public void OnButton_Upgrade()
 	{
 		// Upgrades stop at level 10, matching the maximum level shown in Bind.
-		if(m_drone.level < 10)
+		if(m_drone.level < DEF.EQUIP.MaxUpgrade)
 		{			
 			int cost 	= m_drone_info.upg_price * m_drone.level;
 			if(cost > ACCOUNT.Cell.Value)

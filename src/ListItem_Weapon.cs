@@ -170,7 +170,7 @@ public class ListItem_Weapon : MonoBehaviour
         m_gauge_upgrade.foregroundWidget.color  = color_level;
 
         // At level 10 the upgrade button is replaced by the max-level label.
-        bool is_max_level   = ( m_level == 10 );
+        bool is_max_level   = ( m_level == DEF.EQUIP.MaxUpgrade );
         m_label_upgrade_complete.gameObject.SetActive( is_max_level );
         m_button_upgrade.SetActive( !is_max_level );
 
@@ -178,7 +178,7 @@ public class ListItem_Weapon : MonoBehaviour
         m_label_upgrade_price.text = STRING.ToNumberString(m_weapon_info.GetProperty(m_level).upg_price);
 
         // 애드온
-        for (int i=0; i<2; ++i)
+        for (int i=0; i<DEF.EQUIP.MaxAddon; ++i)
         {
             BindAddon( i );
         }
@@ -291,7 +291,7 @@ public class ListItem_Weapon : MonoBehaviour
     public void OnButton_Upgrade()
     {
         // The level-10 cap is checked again here as well as by hiding the button.
-        if (m_weapon.level < 10)
+        if (m_weapon.level < DEF.EQUIP.MaxUpgrade)
         {
             // Cost is read from the weapon's current property, which is the same figure the row
             // shows as the upgrade price.
