@@ -10,7 +10,7 @@ public class UIPanel_Lobby_Booster : IPanel
 	Transform m_panel_list;
 	bool m_is_binded_list = false;
 
-	ListItem_Booster_Slot[] m_slots = new ListItem_Booster_Slot[2];
+	ListItem_Booster_Slot[] m_slots = new ListItem_Booster_Slot[DEF.EQUIP.MaxSlot_Booster];
 	List<ListItem_Booster> m_list = new List<ListItem_Booster>();
 
 	float m_begin_x = 0.0f;

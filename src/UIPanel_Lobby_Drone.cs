@@ -10,7 +10,7 @@ public class UIPanel_Lobby_Drone : IPanel
 	Transform m_panel_list;
     bool m_is_binded_list = false;
 
-	ListItem_Drone_Slot[] m_slots = new ListItem_Drone_Slot[3];
+	ListItem_Drone_Slot[] m_slots = new ListItem_Drone_Slot[DEF.EQUIP.MaxSlot_Drone];
 	List<ListItem_Drone> m_list = new List<ListItem_Drone>();
 
     float m_begin_x = 0.0f;

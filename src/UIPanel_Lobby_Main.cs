@@ -35,10 +35,10 @@ public class UIPanel_Lobby_Main : IPanel
 	Transform m_menu_pointer;
 	List<Transform> m_menu_points = new List<Transform>();
 
-	UI_LobbyMain_Equip_Weapon[] m_equip_weapons = new UI_LobbyMain_Equip_Weapon[3];
+	UI_LobbyMain_Equip_Weapon[] m_equip_weapons = new UI_LobbyMain_Equip_Weapon[DEF.EQUIP.MaxSlot_Weapon];
 
 	UILabel m_label_boosters;
-    UI_LobbyMain_Equip_Booster[] m_equip_boosters = new UI_LobbyMain_Equip_Booster[2];
+    UI_LobbyMain_Equip_Booster[] m_equip_boosters = new UI_LobbyMain_Equip_Booster[DEF.EQUIP.MaxSlot_Booster];
 
 	enum MODE
 	{

@@ -5,7 +5,7 @@ public class UIPanel_Lobby_Weapon : IPanel
 {
 	Transform m_panel_list;
 
-	ListItem_Weapon_Slot[] m_slots = new ListItem_Weapon_Slot[3];
+	ListItem_Weapon_Slot[] m_slots = new ListItem_Weapon_Slot[DEF.EQUIP.MaxSlot_Weapon];
 	List<ListItem_Weapon> m_list = new List<ListItem_Weapon>();
 	bool m_is_binded_list;
 
