@@ -109,7 +109,7 @@ public class ListItem_Weapon : MonoBehaviour
             m_button_upgrade.SetActive(false);
             m_label_upgrade_complete.gameObject.SetActive(false);
 
-            bool    has_info    = false;
+            bool    is_owned    = false;
             // m_weapon is read again on every Bind, so the row follows account changes once
             // Invalidate triggers a rebind.
             m_weapon            = ACCOUNT.weapons[ m_weapon_info.key ];
@@ -117,10 +117,10 @@ public class ListItem_Weapon : MonoBehaviour
             // Level 0 counts as not owned; buying sets level to 1.
             if ( m_weapon != null && m_weapon.level > 0 )
             {
-                has_info = true;
+                is_owned = true;
             }
 
-            if ( has_info )
+            if ( is_owned )
             {
                 BindInfo_Have( );
             }
@@ -130,8 +130,8 @@ public class ListItem_Weapon : MonoBehaviour
             }
 
             // Grade and add-on groups only make sense for an owned weapon.
-            m_group_grade.gameObject.SetActive( has_info );
-            m_group_addon.gameObject.SetActive( has_info );
+            m_group_grade.gameObject.SetActive( is_owned );
+            m_group_addon.gameObject.SetActive( is_owned );
 
             // 공통.. 스탯 바인딩
             BindStat();
@@ -148,7 +148,7 @@ public class ListItem_Weapon : MonoBehaviour
         // 등급, 그에 따른 색상
         m_label_grade.text = "Lv" + m_level;
         // Gauge assumes 10 levels: level 4 fills it to 0.4, level 10 fills it completely.
-        m_gauge_upgrade.value = ((float)(m_level)) / 10.0f;
+        m_gauge_upgrade.value = m_level / 10.0f;
 
         Color   color_level     = Color.white;
 
