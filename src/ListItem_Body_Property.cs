@@ -37,7 +37,7 @@ public class ListItem_Body_Property : MonoBehaviour {
 		property_name = property_name.ToLower();
 
 		m_level = 0;
-		string deltaInRatio = "+0";
+		string delta_value = "+0";
 
 		if(property_name == "power")
 		{
@@ -45,7 +45,7 @@ public class ListItem_Body_Property : MonoBehaviour {
 			
 			m_current_value = string.Empty + (PLAYER.power_value) + "%";
 			m_next_value = string.Empty + (PLAYER.power_value + DEF.EQUIP.Body_Power_Step) + "%";
-			deltaInRatio = "+" + DEF.EQUIP.Body_Power_Step + "%";
+			delta_value = "+" + DEF.EQUIP.Body_Power_Step + "%";
 			m_upgrade_desc = TEXT.Word["UPGRADE_DAMAGE"];
 		}
 
@@ -55,7 +55,7 @@ public class ListItem_Body_Property : MonoBehaviour {
 
 			m_current_value = string.Empty + (PLAYER.armor_value);
 			m_next_value = string.Empty + (PLAYER.armor_value + DEF.EQUIP.Body_Armor_Step);
-			deltaInRatio = "+" + DEF.EQUIP.Body_Armor_Step;
+			delta_value = "+" + DEF.EQUIP.Body_Armor_Step;
 			m_upgrade_desc = TEXT.Word["UPGRADE_ARMOR"];
 		}
 
@@ -66,7 +66,7 @@ public class ListItem_Body_Property : MonoBehaviour {
 
 			m_current_value = string.Empty + (PLAYER.battery_value);
 			m_next_value = string.Empty + (PLAYER.battery_value + DEF.EQUIP.Body_Battery_Step);
-			deltaInRatio = "+" + DEF.EQUIP.Body_Battery_Step;
+			delta_value = "+" + DEF.EQUIP.Body_Battery_Step;
 			m_upgrade_desc = TEXT.Word["UPGRADE_BATTERY"];
 		}
 
@@ -76,7 +76,7 @@ public class ListItem_Body_Property : MonoBehaviour {
 
 			m_current_value = string.Empty + (PLAYER.energy_value);
 			m_next_value = string.Empty + (PLAYER.energy_value + DEF.EQUIP.Body_Energy_Step);
-			deltaInRatio = "+" + DEF.EQUIP.Body_Energy_Step;
+			delta_value = "+" + DEF.EQUIP.Body_Energy_Step;
 			m_upgrade_desc = TEXT.Word["UPGRADE_ENERGY"];
 		}
 
@@ -88,7 +88,7 @@ public class ListItem_Body_Property : MonoBehaviour {
 		m_label_value.text = m_current_value;
 		m_gauge_upgrade.value = value_in_ratio;
 
-		m_label_delta_value.text = deltaInRatio;
+		m_label_delta_value.text = delta_value;
 
 		m_label_max_level.gameObject.SetActive(is_max);
 		m_button_upgrade.SetActive(!is_max);
@@ -117,8 +117,8 @@ public class ListItem_Body_Property : MonoBehaviour {
 						// changed while the box was open.
 						if(ACCOUNT.Cell.Value >= price)
 						{
-							int cost = ACCOUNT.Cell.Value - price;
-							ACCOUNT.Cell.Base = cost;
+							int remain_cells = ACCOUNT.Cell.Value - price;
+							ACCOUNT.Cell.Base = remain_cells;
 							
 							// m_level from the last Bind is incremented and written back, so Bind
 							// must run before any upgrade.
@@ -144,7 +144,7 @@ public class ListItem_Body_Property : MonoBehaviour {
 								ACCOUNT.energy_level.Base = m_level;
 							}
 
-							var bRetAlm = PLAYER.CheckBodyInfo();
+							var is_body_changed = PLAYER.CheckBodyInfo();
 							PLAYER.CheckUnlocks();
 
 							PLAYER.OnUpgrade();
@@ -154,7 +154,7 @@ public class ListItem_Body_Property : MonoBehaviour {
 							// new values.
 							panel.Invalidate();
 
-							if(bRetAlm)
+							if(is_body_changed)
 							{
 								SOUND.PlaySound("Sound/Effect/UI/space-beam-in", 0.75f, false);
 							}
