@@ -164,9 +164,9 @@ public class ListItem_Drone : MonoBehaviour
 			if(price <= ACCOUNT.Cell.Value)
 			{							
 				string message = TEXT.Message["CONFIRM_BUY"];
-				string str = string.Format(message, m_drone_info.caption);
+				string confirm_text = string.Format(message, m_drone_info.caption);
 
-				UI.MessageBox_ConfirmBuy(str, price, (result)=> {
+				UI.MessageBox_ConfirmBuy(confirm_text, price, (result)=> {
 					if(result == MESSAGEBOX_RESULT.YES)
 					{
 						// Cell is spent by writing the reduced total to Base, and only after the
@@ -207,9 +207,9 @@ public class ListItem_Drone : MonoBehaviour
 				float next_value = m_drone_info.value_base + m_drone_info.value_upgrade_step * m_drone.level;
 
 				string message 	= TEXT.Message["CONFIRM_UPGRADEDRONE"];											
-				string mystr 	= string.Format(message, m_drone_info.upgrade_desc, cur_value, next_value);
+				string confirm_text 	= string.Format(message, m_drone_info.upgrade_desc, cur_value, next_value);
 
-				UI.MessageBox_ConfirmBuy(mystr, cost, (result)=> {
+				UI.MessageBox_ConfirmBuy(confirm_text, cost, (result)=> {
 					if(result == MESSAGEBOX_RESULT.YES)
 					{
 						ACCOUNT.Cell.Base = ACCOUNT.Cell.Value - cost;
