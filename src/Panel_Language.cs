@@ -13,7 +13,7 @@ public class Panel_Language : IPanel
 		m_callback = callback;
 	}
 
-	UIToggle m_button_english;
+	UIToggle m_toggle_english;
 	UIToggle m_toggle_korean;
 
 	protected override void OnAwake()
@@ -25,7 +25,7 @@ public class Panel_Language : IPanel
 	void BindUI()
 	{
 		Transform group_button = transform.FindChild( "Group_Option" );
-		m_button_english = group_button.FindChild( "Button_English" ).GetComponent<UIToggle>();
+		m_toggle_english = group_button.FindChild( "Button_English" ).GetComponent<UIToggle>();
 		m_toggle_korean = group_button.FindChild( "Button_Korean" ).GetComponent<UIToggle>();
 	}
 
@@ -47,7 +47,7 @@ public class Panel_Language : IPanel
 	protected override void OnInvalidate()
 	{
 		// Only "eng" and "kor" light a toggle; any other language leaves both off.
-		m_button_english.value = CFG.PUBLISH.language == "eng";
+		m_toggle_english.value = CFG.PUBLISH.language == "eng";
 		m_toggle_korean.value = CFG.PUBLISH.language == "kor";
 	}
 
