@@ -38,9 +38,9 @@ public class FrameWork_Title : IFrameWork {
 		if( m_elapsed_time >= 2f && m_is_allow_load == false && m_is_allow_login == false) {
 			m_is_allow_load = true;
 
-			bool	isAvaiableNetwork = MANAGER.IsAvaiableNetwork;
+			bool	isAvailableNetwork = MANAGER.IsAvaiableNetwork;
 
-			if( isAvaiableNetwork ) {
+			if( isAvailableNetwork ) {
 				Debug.Log("===== GooglePlayConnection.state : " + GooglePlayConnection.state);
 			}
 		}
