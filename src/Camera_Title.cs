@@ -15,11 +15,11 @@ public class Camera_Title : MonoBehaviour
 		// the height from 1 to 6, both following the same sine.
 		float height_ratio = 0.5f + 0.5f * Mathf.Sin(rotate_angle);
 
-		float move_ratio = 6 + 6 * height_ratio;
+		float radius = 6 + 6 * height_ratio;
 		Vector3 pos = origin;
-		pos.x += Mathf.Sin(rotate_angle) * move_ratio;
+		pos.x += Mathf.Sin(rotate_angle) * radius;
 		pos.y += height_ratio * 5;
-		pos.z += Mathf.Cos(rotate_angle) * move_ratio;
+		pos.z += Mathf.Cos(rotate_angle) * radius;
 
 		transform.localPosition = pos;
 
