@@ -44,9 +44,9 @@ public class UIPanel_Lobby_Option : IPanel
 
         // Backup and restore are offered only while Play Games is connected; this check runs only
         // on open and on Invalidate.
-        bool state = (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED);
+        bool is_connected = (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED);
 
-        m_group_backup.SetActive(state);
+        m_group_backup.SetActive(is_connected);
     }
 
 	public void OnToggle_BGM()
