@@ -46,8 +46,8 @@ public class Lobby_Group_Service : MonoBehaviour
             if (SA_Singleton<GooglePlayManager>.instance.player != null)
             {
                 m_group_connected.SetActive(true);
-                string player = SA_Singleton<GooglePlayManager>.instance.player.name;
-                m_label_player_name.text = player;
+                string player_name = SA_Singleton<GooglePlayManager>.instance.player.name;
+                m_label_player_name.text = player_name;
 
                 Texture2D icon = SA_Singleton<GooglePlayManager>.instance.player.icon;
                 // Without an icon the portrait keeps whatever texture it already had.
