@@ -47,7 +47,7 @@ public class ListItem_Stage : MonoBehaviour
 
 		if(m_stage_info != null)
 		{
-			m_is_available = IsPlayAble();
+			m_is_available = IsPlayable();
 
 			// UI: 잠금 또는 정보보기 슬롯 선택
 			collider.enabled = m_is_available;
@@ -109,7 +109,7 @@ public class ListItem_Stage : MonoBehaviour
 	}
 
 	/// 해당 스테이지를 플레이 할 수 있는지 판단
-	bool IsPlayAble()
+	bool IsPlayable()
 	{	
 		// Lower difficulties are fully open, while higher ones stay locked.
 		bool is_available	= ACCOUNT.selected_level < ACCOUNT.Level.Value;			// 난이도 해금은 했는지 먼저 판단
