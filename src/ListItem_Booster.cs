@@ -86,9 +86,7 @@ public class ListItem_Booster : MonoBehaviour {
 			ACCOUNT.Cell.Base = ACCOUNT.Cell.Value - m_booster_info.price;
 
 			// Buying needs an existing owned record for this type.
-			int current_count = m_booster.count;
-			int new_count = current_count + 1;
-			m_booster.count = new_count;
+			m_booster.count++;
 
 			UIPanel_Lobby_Booster panel = UI.GetPanel<UIPanel_Lobby_Booster>();
 			panel.Invalidate();
