@@ -199,9 +199,9 @@ public class FrameWork_Play : IFrameWork {
 		}
 	}
 
-	void ChangeStage(string sector_name)
+	void ChangeStage(string stage_key)
 	{
-		m_next_stage = sector_name;
+		m_next_stage = stage_key;
 	}
 
 	void CheckChangeStage()

@@ -151,15 +151,15 @@ public class UIPanel_Game_Main : IPanel
 
 		// Overpower UI only exists when the account has an overpower level of zero or more;
 		// ProcessPower uses the same test.
-		bool is_exist_power_3 = (ACCOUNT.overpower_level.Value >= 0);
+		bool is_exist_power = (ACCOUNT.overpower_level.Value >= 0);
 
 		m_group_power = m_group_right.FindChild("Group_OverPower");
 		m_gauge_power = m_group_power.FindChild("Gauge_Power").GetComponent<UISprite>();
 		m_label_power = m_group_power.FindChild("Label_Value").GetComponent<UILabel>();
-		m_group_power.gameObject.SetActive(is_exist_power_3);
+		m_group_power.gameObject.SetActive(is_exist_power);
 
 		m_button_overpower = m_group_right.FindChild("Button_OverPower").GetComponent<UI_Button_Power_Ready>();
-		m_button_overpower.gameObject.SetActive(is_exist_power_3);
+		m_button_overpower.gameObject.SetActive(is_exist_power);
 
 
 		m_booster_frame[0] = m_group_right.FindChild("Button_Booster_Slot_1");

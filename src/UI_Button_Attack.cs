@@ -16,7 +16,7 @@ public class UI_Button_Attack : MonoBehaviour
 	private float m_wheel_speed;
 	private float m_wheel_speed_max = 1080;
 	private float m_wheel_accel = 1080;
-	private float m_wheel_break = 1080 * 2;
+	private float m_wheel_brake = 1080 * 2;
 	private Color m_wheel_color_base = new Color(0.1f, 0.1f, 1);
 	private Color m_wheel_color_max = new Color(0.9f, 0.9f, 1);
 
@@ -83,7 +83,7 @@ public class UI_Button_Attack : MonoBehaviour
 		else
 		{
 			m_icon.transform.localPosition = Vector3.zero;
-			m_wheel_speed = Mathf.Max(0, m_wheel_speed - m_wheel_break * deltaTime);
+			m_wheel_speed = Mathf.Max(0, m_wheel_speed - m_wheel_brake * deltaTime);
 			PLAYER.energy_regen_bonus += Time.deltaTime * 2.5f;
 		}
 
@@ -95,11 +95,11 @@ public class UI_Button_Attack : MonoBehaviour
 
 			// Scale reaches full size at half speed, and alpha reaches full at a quarter of full
 			// speed.
-			float S = Mathf.Clamp01( ratio * 2.0f);
-			float A = Mathf.Clamp01( ratio * 4.0f);
-			m_wheel.transform.localScale = Vector3.one * (1 + 0.9f * S);
+			float scale_ratio = Mathf.Clamp01( ratio * 2.0f);
+			float alpha_ratio = Mathf.Clamp01( ratio * 4.0f);
+			m_wheel.transform.localScale = Vector3.one * (1 + 0.9f * scale_ratio);
 			m_wheel.color = Color.Lerp(m_wheel_color_base, m_wheel_color_max, ratio);
-			m_wheel.alpha = A * 0.65f;
+			m_wheel.alpha = alpha_ratio * 0.65f;
 			m_wheel.enabled = true;
 		}
 		else

@@ -131,11 +131,11 @@ public class UI_Button_Power_Ready : MonoBehaviour
 				float ratio = Mathf.Clamp01(m_elapsed_onready_time / m_onready_duration);
 				// The ready label slides in over 0.2 seconds, fades between 1.5 and 2 seconds, and
 				// is hidden at 2 seconds.
-				float time = Mathf.Clamp01(m_elapsed_onready_time / 0.2f);
-				float time2 = Mathf.Clamp01((m_elapsed_onready_time - 1.5f) / 0.5f);
+				float slide_ratio = Mathf.Clamp01(m_elapsed_onready_time / 0.2f);
+				float fade_ratio = Mathf.Clamp01((m_elapsed_onready_time - 1.5f) / 0.5f);
 
-				m_label_onready.transform.localPosition = Vector3.Lerp(m_onready_hide_pos, m_onready_pos, time);
-				m_label_onready.alpha = 1.0f - time2;
+				m_label_onready.transform.localPosition = Vector3.Lerp(m_onready_hide_pos, m_onready_pos, slide_ratio);
+				m_label_onready.alpha = 1.0f - fade_ratio;
 				if(ratio >= 1)
 				{
 					m_label_onready.gameObject.SetActive(false);

@@ -12,7 +12,7 @@ public class UI_Button_Slot_Weapon : MonoBehaviour {
 	UILabel m_label_level;
 
 	bool m_is_available = true;
-	bool m_is_equiped = true;
+	bool m_is_equipped = true;
 
 	public int index;
 	// Use this for initialization
@@ -26,7 +26,7 @@ public class UI_Button_Slot_Weapon : MonoBehaviour {
 
 	void Start()
 	{
-		m_is_equiped = PLAYER.weapons[index] != null;
+		m_is_equipped = PLAYER.weapons[index] != null;
 		// Slots are zero-based here, so with 2 slots unlocked only indexes 0 and 1 are available.
 		m_is_available = index <= ACCOUNT.weapon_slots.Value - 1;
 
@@ -34,10 +34,10 @@ public class UI_Button_Slot_Weapon : MonoBehaviour {
 		this.gameObject.GetComponent<BoxCollider>().enabled = m_is_available;
 
 		m_lock.gameObject.SetActive(m_is_available == false);
-		m_label_level.gameObject.SetActive(m_is_equiped);
-		m_icon.gameObject.SetActive(m_is_equiped);
+		m_label_level.gameObject.SetActive(m_is_equipped);
+		m_icon.gameObject.SetActive(m_is_equipped);
 
-		if(m_is_equiped)
+		if(m_is_equipped)
 		{
 			m_icon.spriteName = PLAYER.weapons[index].Info.sprite_icon_on;
 			m_label_level.text = "" + PLAYER.weapons[index].level;
@@ -68,7 +68,7 @@ public class UI_Button_Slot_Weapon : MonoBehaviour {
 
 	void OnPress(bool isPressed)
 	{
-		if(isPressed && m_is_available && m_is_equiped)
+		if(isPressed && m_is_available && m_is_equipped)
 		{
 			UI.GetPanel<UIPanel_Game_Main>().OnSelectWeapon(index);
 		}
