@@ -130,7 +130,7 @@ public class FrameWork_Play : IFrameWork {
 		case PLAY.PHASE.READY :
 			ProcessPlay(deltaTime);
 			// The ready phase runs the stage for 1.5 seconds before play starts.
-			if( m_elapsedPhaseTime >= 1.5f) {
+			if( m_elapsedPhaseTime >= DEF.TIME.Phase_Ready) {
 				SOUND.PlayVoice("voice_ImReady", 2f);
 				ChangePhase(PLAY.PHASE.PLAY);
 			}
@@ -142,7 +142,7 @@ public class FrameWork_Play : IFrameWork {
 		case PLAY.PHASE.GAMEOVER :
 			// Game over slows the player from full to 0.1 speed over 2 seconds; a clear does the
 			// same over 6 seconds.
-			float	gameover_ratio = Mathf.Clamp01( m_elapsedPhaseTime / 2.0f);
+			float	gameover_ratio = Mathf.Clamp01( m_elapsedPhaseTime / DEF.TIME.Phase_GameOver);
 			PLAYER.speed_scale = Mathf.Lerp(1f, 0.1f, gameover_ratio);
 			if( gameover_ratio >= 1) {
 				SOUND.PlaySound("Sound/Effect/Play/sound_on_stage_shutdown");
@@ -150,7 +150,7 @@ public class FrameWork_Play : IFrameWork {
 			}
 			break;
 		case PLAY.PHASE.CLEARSTAGE :
-			float	clear_ratio = Mathf.Clamp01( m_elapsedPhaseTime / 6.0f);
+			float	clear_ratio = Mathf.Clamp01( m_elapsedPhaseTime / DEF.TIME.Phase_ClearStage);
 			PLAYER.speed_scale = Mathf.Lerp(1f, 0.1f, clear_ratio);
 			if( clear_ratio >= 1) {
 				SOUND.PlaySound("Sound/Effect/Play/sound_on_stage_clear");

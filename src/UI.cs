@@ -24,8 +24,8 @@ public static class UI
 	/// <summary>
 	/// The reference layout is 720×1280; a 1080-pixel-wide screen gives a ratio of 1.5.
 	/// </summary>
-	public static float ScreenWidthRatio { get { return Screen.width / 720.0f; } }
-	public static float ScreenHeightRatio { get { return Screen.height / 1280.0f; } }
+	public static float ScreenWidthRatio { get { return Screen.width / DEF.UI.ScreenWidth; } }
+	public static float ScreenHeightRatio { get { return Screen.height / DEF.UI.ScreenHeight; } }
 
 
 	public static float Limit_Aspect_Thin = 16.0f/9.0f;

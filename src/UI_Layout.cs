@@ -54,8 +54,8 @@ public class UI_Layout : MonoBehaviour
     {
         // Layout positions are authored against a fixed 720x1280 reference canvas; Bind measures
         // offsets on it, CheckSize rebuilds them on the real screen.
-        float W = 720;
-        float H = 1280;
+        float W = DEF.UI.ScreenWidth;
+        float H = DEF.UI.ScreenHeight;
 		
 		if (isRef == false)
 		{
