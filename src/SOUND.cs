@@ -38,11 +38,11 @@ public static class SOUND
 	/// Stored by PauseBGM and applied by ResumeBGM, which restarts the clip and then seeks to this
 	/// position.
 	/// </summary>
-	static float m_bgmPasuseTime = 0.0f;
+	static float m_bgmPauseTime = 0.0f;
 	
 	static bool m_isFadeOut = false;
 	static float m_fadeOutDuration = 0f;
-	static float m_elaspedFadeOutTime = 0.0f;
+	static float m_elapsedFadeOutTime = 0.0f;
 
 	static AudioSource m_fadeOutBGM = null;
 
@@ -143,11 +143,11 @@ public static class SOUND
 	{
 		if (m_isFadeOut)
 		{
-			m_elaspedFadeOutTime += deltaTime;
+			m_elapsedFadeOutTime += deltaTime;
 			// A fade of 2 seconds at 0.5 seconds elapsed gives a volume of 0.75. With a duration
 			// of 0 the division goes to infinity, which clamps to 1, so the music stops on the
 			// first frame.
-			float volume = 1.0f - Mathf.Clamp01(m_elaspedFadeOutTime/m_fadeOutDuration);
+			float volume = 1.0f - Mathf.Clamp01(m_elapsedFadeOutTime/m_fadeOutDuration);
 			if (volume <= 0)
 				m_isFadeOut = false;
 
@@ -307,7 +307,7 @@ public static class SOUND
 		if (isResume)
 		{
 			// The seek comes after Play because Play restarts the clip from the beginning.
-			m_bgmSource.time = m_bgmPasuseTime;
+			m_bgmSource.time = m_bgmPauseTime;
 		}
 	}
 	
@@ -316,7 +316,7 @@ public static class SOUND
 		if (m_bgmSource != null)
 		{
 			m_bgmSource.Pause();
-			m_bgmPasuseTime = m_bgmSource.time;
+			m_bgmPauseTime = m_bgmSource.time;
 		}
 	}
 
@@ -338,7 +338,7 @@ public static class SOUND
 	{
 		m_isFadeOut = true;
 		m_fadeOutDuration = fadeOutTime;
-		m_elaspedFadeOutTime = 0.0f;
+		m_elapsedFadeOutTime = 0.0f;
 	}
 
 	public static void PauseAllSound()
