@@ -237,8 +237,8 @@ public static class MANAGER
 	static void InitModule_Android ()
 	{
 		InitAnroid_Billing ();
-		InitAnroid_PlayService ();
-		InitAnroid_Analytics ();
+		InitAndroid_PlayService ();
+		InitAndroid_Analytics ();
 	}
 
 	static void InitAnroid_Billing ()
@@ -368,7 +368,7 @@ public static class MANAGER
 		Debug.Log ("Connection Responce: " + result.response.ToString() + " " + result.message);
 	}
 
-	static void InitAnroid_PlayService ()
+	static void InitAndroid_PlayService ()
 	{
 		SA_Singleton<GooglePlayConnection>.instance.addEventListener ("player_connected", 			OnPlayerConnected);
 		SA_Singleton<GooglePlayConnection>.instance.addEventListener ("player_disconnected", 		OnPlayerDisconnected);
@@ -379,7 +379,7 @@ public static class MANAGER
 		GooglePlayManager.ActionOAuthTokenLoaded += ActionOAuthTokenLoaded;
 		GooglePlayManager.ActionAvailableDeviceAccountsLoaded += ActionAvailableDeviceAccountsLoaded;
 
-		InitAnroid_SavedGame ();
+		InitAndroid_SavedGame ();
 
 		// Already connected: run the connected handling now. Otherwise reconnect automatically
 		// only if the player signed in before, as recorded in the saved config.
@@ -479,10 +479,10 @@ public static class MANAGER
 		}
 
 		AndroidDialog dialog = AndroidDialog.Create ("Accounts Loaded", message, "Sign With Fitst one", "Do Nothing");
-		dialog.OnComplete += SighDialogComplete;
+		dialog.OnComplete += SignDialogComplete;
 	}
 
-	private static void SighDialogComplete (AndroidDialogResult res)
+	private static void SignDialogComplete (AndroidDialogResult res)
 	{
 		if (res == AndroidDialogResult.YES) {
 			// Signs in with the first account in the device list.
@@ -494,7 +494,7 @@ public static class MANAGER
 	// Saved Games - Android
 	//
 	
-	static void InitAnroid_SavedGame ()
+	static void InitAndroid_SavedGame ()
 	{
 		GooglePlaySavedGamesManager.ActionNewGameSaveRequest += ActionNewGameSaveRequest;
 		GooglePlaySavedGamesManager.ActionConflict += ActionConflict;
@@ -594,7 +594,7 @@ public static class MANAGER
 	//
 	// GoogleAnalytics - Android
 	//
-	static void InitAnroid_Analytics ()
+	static void InitAndroid_Analytics ()
 	{
 		SA_Singleton<AndroidGoogleAnalytics>.instance.StartTracking ();
 		SA_Singleton<AndroidGoogleAnalytics>.instance.SetTrackerID (m_google_analytics_trackingID);
