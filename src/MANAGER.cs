@@ -514,16 +514,16 @@ public static class MANAGER
 		Debug.Log ("Conflict Detected: ");
 
 		// choose the most recently modified snapshot
-		GP_Snapshot snp = result.Snapshot;
-		GP_Snapshot lsnp = result.ConflictingSnapshot;
-		GP_Snapshot choose = snp;
+		GP_Snapshot snapshot = result.Snapshot;
+		GP_Snapshot conflictingSnapshot = result.ConflictingSnapshot;
+		GP_Snapshot chosen = snapshot;
 		// The newer snapshot by LastModifiedTimestamp wins. On equal timestamps result.Snapshot is
 		// kept.
-		if (snp.meta.LastModifiedTimestamp < lsnp.meta.LastModifiedTimestamp)
-			choose = lsnp;
+		if (snapshot.meta.LastModifiedTimestamp < conflictingSnapshot.meta.LastModifiedTimestamp)
+			chosen = conflictingSnapshot;
 
 		// resolve conflict by choosing snapshot from outside
-		result.Resolve (choose);
+		result.Resolve (chosen);
 	}
 	
 	static void InitAndroid_Leaderboard ()
@@ -627,7 +627,7 @@ public static class MANAGER
 			(info.key);
 		// Nothing is sent when the SKU has no loaded product details.
 		if (product != null) {
-			string transationID = result.purchase.orderId;
+			string transactionID = result.purchase.orderId;
 			string currencyCode = product.priceCurrencyCode;
 			string itemCode = result.purchase.SKU;
 			float price = 0;
@@ -636,9 +636,9 @@ public static class MANAGER
 			float.TryParse (product.price, out price);
 
 			SA_Singleton<AndroidGoogleAnalytics>.instance.CreateTransaction
-				(transationID, "In-app Store", price, 0.1f, 0.0f, currencyCode);
+				(transactionID, "In-app Store", price, 0.1f, 0.0f, currencyCode);
 			SA_Singleton<AndroidGoogleAnalytics>.instance.CreateItem 
-				(transationID, product.title, itemCode, "Cell Shop", price, 1, currencyCode);
+				(transactionID, product.title, itemCode, "Cell Shop", price, 1, currencyCode);
 		}
 	}
 }
