@@ -38,7 +38,7 @@ public class FrameWork_Title : IFrameWork {
 		if( m_elapsed_time >= 2f && m_is_allow_load == false && m_is_allow_login == false) {
 			m_is_allow_load = true;
 
-			bool	isAvailableNetwork = MANAGER.IsAvaiableNetwork;
+			bool	isAvailableNetwork = MANAGER.IsAvailableNetwork;
 
 			if( isAvailableNetwork ) {
 				Debug.Log("===== GooglePlayConnection.state : " + GooglePlayConnection.state);

@@ -170,7 +170,7 @@ public static class MANAGER
 		Debug.Log ("==== OnConnected : " + isConnected);
 	}
 
-	public static bool IsAvaiableNetwork {
+	public static bool IsAvailableNetwork {
 		get {
 			// Shows only that a network route exists, not that any server can be reached.
 			return Application.internetReachability != NetworkReachability.NotReachable;
