@@ -236,12 +236,12 @@ public static class MANAGER
 
 	static void InitModule_Android ()
 	{
-		InitAnroid_Billing ();
+		InitAndroid_Billing ();
 		InitAndroid_PlayService ();
 		InitAndroid_Analytics ();
 	}
 
-	static void InitAnroid_Billing ()
+	static void InitAndroid_Billing ()
 	{
 		// Handlers are attached before loadStore so the setup result is not missed.
 		AndroidInAppPurchaseManager.ActionProductPurchased += OnProductPurchased;
@@ -340,15 +340,15 @@ public static class MANAGER
 		AndroidInAppPurchaseManager.ActionBillingSetupFinished -= OnBillingConnected;
 		if (result.isSuccess) {
 			AndroidInAppPurchaseManager.instance.retrieveProducDetails ();
-			AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinised;
+			AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinished;
 		}
 
 		Debug.Log ("Connection Responce: " + result.response.ToString() + " " + result.message);
 	}
 
-	static void OnRetrieveProductsFinised (BillingResult result)
+	static void OnRetrieveProductsFinished (BillingResult result)
 	{
-		AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetrieveProductsFinised;
+		AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetrieveProductsFinished;
 		if (result.isSuccess) {
 			// IsInited_Billing turns true only after product details load. An open shop panel is
 			// refreshed so it shows them.
