@@ -87,11 +87,7 @@ public class Weapon_Blade : IWeapon
     {
         gameObject.SetActive(false);
         PLAYER.magnetic_offset = 0f;
-        if (m_sound != null)
-        {
-            m_sound.Stop();
-            m_sound = null;
-        }
+        OnDestroy();
     }
 
     protected override void OnDestroy()
